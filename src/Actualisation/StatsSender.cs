@@ -1,0 +1,166 @@
+using System;
+using System.Net;
+using System.IO;
+using torteNia.Chmurka;
+using ICSharpCode.SharpZipLib.GZip;
+namespace torteNia.Actualisation
+{
+    public class StatsSender
+    {
+        private byte[] dataToSend;
+        private StatsType type;
+        public bool _errorReturned;
+        public String _errorCode;
+
+        public StatsSender(byte[] fileToSend, StatsType type)
+        {
+            dataToSend = fileToSend;
+            this.type = type;
+        }
+
+        public bool SendStats()
+        {
+            byte[] requestbytes = prepareStatsRequest();
+            if(requestbytes != null)
+            {
+                var url = new Uri("https://updates.example/webService1/updateService");
+		        if(postData(requestbytes, url))
+                {
+                    return true;
+                }
+	        }
+	        return false;
+
+
+        }
+
+        private bool postData(byte[] dt, Uri url)
+        {
+            try
+            {
+                var httpWebRequest2 =  WebRequest.Create(url);
+
+                httpWebRequest2.Method = "POST";
+                httpWebRequest2.ContentType = "text/xml; charset=UTF-8";
+                using (var stream = httpWebRequest2.GetRequestStream())
+                {
+                    try
+                    {
+                        stream.Write(dt, 0, dt.Length);
+                        stream.Close();
+                    }
+                    catch (IOException ex)
+                    {
+                        throw new Exception("IOException while posting data", ex);
+                    }
+                    finally
+                    {
+                        if (stream != null)
+                            stream.Close();
+                    }
+                    
+                }
+                
+
+                Stream instr = null;
+                try
+                {
+
+                    instr = httpWebRequest2.GetResponse().GetResponseStream();
+                    return processResponse(instr);
+
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception("IOException while reading response", ex);
+                }
+                finally
+                {
+                    if (instr != null)
+                        instr.Close();
+                }
+
+            }
+            catch (IOException)
+            {
+                _errorReturned = true;
+                _errorCode = "Nie udało się nawiązać połączenia, spróbuj ponownie później.";
+                return false;
+            }
+        }
+
+        private bool processResponse(Stream inStr)
+        {
+            byte[] headerb = new byte[8];
+
+            inStr.Read(headerb, 0, headerb.Length);
+            int errCode = (255 & headerb[1]) << 8 | (255 & headerb[0]);
+
+            int first4 = AuthorisationTools.ByteArrayToIntBinary(headerb, 0);
+
+            // we expect authentication header
+            if ((first4 & -16777216) == 50331648)
+            {
+                // error returned
+
+                _errorReturned = true;
+                _errorCode = AuthorisationTools.GetErrorForCode(errCode);
+                return false;
+            }
+            else if ((first4 & 973078528) == 973078528)
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        private byte[] prepareStatsRequest()
+        {
+            
+            byte[] compressed;
+            using (MemoryStream ms = new MemoryStream())
+            {
+                GZipOutputStream gzip = new GZipOutputStream(ms);
+                    gzip.Write(dataToSend, 0, dataToSend.Length);
+                    gzip.Flush();
+                    gzip.Close();
+                compressed = ms.ToArray();
+            }
+
+            if(compressed == null)
+            {
+                // nie udaio sie skompresowac
+                return null;
+            }
+
+            if(compressed.Length > 134217728)
+            {
+                // przekroczyliśmy 128 MB 
+                _errorReturned = true;
+                _errorCode = "Za dużo danych";
+                return null;
+
+            }
+            using (MemoryStream ostr = new MemoryStream())
+            {
+                using(BinaryWriter bw = new BinaryWriter(ostr))
+                {
+                    bw.Write(AuthorisationTools.intBinaryToByteArray(973078528));
+                    bw.Write(AuthorisationTools.intBinaryToByteArray(0));
+                    bw.Write(AuthorisationTools.intBinaryToByteArray(0));
+                    bw.Write(AuthorisationTools.intBinaryToByteArray(0));
+                    bw.Write(AuthorisationTools.intBinaryToByteArray((int)type));
+                    bw.Write(AuthorisationTools.intBinaryToByteArray(compressed.Length));
+                    bw.Write(compressed);
+                    bw.Write((byte)4);
+                }
+                
+                return ostr.ToArray();
+            }
+
+
+
+        }
+	}
+}

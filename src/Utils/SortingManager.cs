@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using torteNia.DAL.Types;
+using torteNia.Properties;
+
+namespace torteNia.Utils
+{
+    public class SortingManager
+    {
+        public static void SortItems(List<MedGridItem> list)
+        {
+            try
+            {
+                MedGridItemComparer comparer = new MedGridItemComparer(Settings.Default.SortType);
+                list.Sort(comparer);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex, "error in SortingManager.SortItems");
+            }
+        }
+    }
+}
