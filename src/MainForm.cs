@@ -402,7 +402,7 @@ namespace torteNia.UI.Forms
 
                 if (!found)
                 {
-                    if (selectedItem.Type == MedsItemType.MEDICINE && row.Name == selectedItem.Text ||
+                    if (selectedItem.Type == MedsItemType.TRADENAME && row.Name == selectedItem.Text ||
                         (selectedItem.Type == MedsItemType.SUBST || selectedItem.Type == MedsItemType.SUBSTDEPENDS) && row.SubstId == selectedItem.SubstId)
                     {
                         foundGridItem = row;
@@ -466,7 +466,7 @@ namespace torteNia.UI.Forms
 
                 if (!found)
                 {
-                    if (selectedItem.Type == MedsItemType.MEDICINE && row.Name == selectedItem.Text ||
+                    if (selectedItem.Type == MedsItemType.TRADENAME && row.Name == selectedItem.Text ||
                         (selectedItem.Type == MedsItemType.SUBST || selectedItem.Type == MedsItemType.SUBSTDEPENDS) && row.SubstId == selectedItem.SubstId)
                     {
                         foundRow = index;

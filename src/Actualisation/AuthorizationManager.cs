@@ -128,7 +128,7 @@ namespace torteNia.Actualisation
         {
             _login = login;
             byte[] dataToPost = prepareAuthorisationRequest(login, password, token);
-            Uri url = new Uri("https://updates.example/webService1/updateService");
+            Uri url = new Uri(Properties.Settings.Default.LicenceServiceUrl);
 
             if (postData(dataToPost, url))
             {

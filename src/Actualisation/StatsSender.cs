@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.IO;
-using torteNia.Chmurka;
 using ICSharpCode.SharpZipLib.GZip;
 namespace torteNia.Actualisation
 {
@@ -23,7 +22,7 @@ namespace torteNia.Actualisation
             byte[] requestbytes = prepareStatsRequest();
             if(requestbytes != null)
             {
-                var url = new Uri("https://updates.example/webService1/updateService");
+                var url = new Uri(Properties.Settings.Default.LicenceServiceUrl);
 		        if(postData(requestbytes, url))
                 {
                     return true;

@@ -25,7 +25,14 @@ namespace torteNia.Utils
         public static bool AllowChromeIntegrate()
         {
             if (Environment.OSVersion.Version.Major < 6) return true;
-            return !DwmIsCompositionEnabled();
+            try
+            {
+                return !DwmIsCompositionEnabled();
+            }
+            catch
+            {
+                return true;
+            }
         }
 
         public static void BlockPaint(Control ctrl)

@@ -1,14 +1,11 @@
 using System;
 using System.Text;
-using torteNia.Chmurka;
 using System.IO;
 using ComponentFactory.Krypton.Toolkit;
 using System.Windows.Forms;
 using System.Globalization;
-using torteNia.modules.ModulSyndrom;
 using System.Data.SQLite;
 using System.Data;
-using torteNia.modules.ModulLeki;
 using torteNia.Events;
 
 

@@ -23,7 +23,7 @@ namespace torteNia.Actualisation
         {
             var packet = prepareCheckUpdatesRequest();
             Utils.DebugLogger.Log("UPDATE pckt", Convert.ToBase64String(packet));
-            var url = new Uri("https://update2.vendor.example/webService1/updateService");
+            var url = new Uri(Properties.Settings.Default.UpdateServiceUrl);
             if (postData(packet, url))
                 return true;
             else

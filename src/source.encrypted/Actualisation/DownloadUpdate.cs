@@ -52,7 +52,7 @@ namespace torteNia.Actualisation
                 }
 
                 var packet = prepareStartUpdatenoGZIPRequest();
-                var url = new Uri("https://update2.vendor.example/webService1/updateService");
+                var url = new Uri(Properties.Settings.Default.UpdateServiceUrl);
                 cookieJar = new CookieContainer();
                 var reqId = 2;
                 if (postData(packet, url, reqId))

@@ -21,7 +21,6 @@ namespace torteNia.UI.Forms
 {
     public partial class MainForm : KryptonForm
     {
-        private SubstAndItemInfo currentItem = null;
 
         #region Dispose
 
@@ -88,9 +87,9 @@ namespace torteNia.UI.Forms
         private void webBrowser2_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             string url = e.Url.ToString();
-            if (url.StartsWith("http://maker.example/item="))
+            if (url.StartsWith("http://meds.example/item="))
             {
-                int scrollTo = int.Parse(url.Replace("http://maker.example/item=", ""));
+                int scrollTo = int.Parse(url.Replace("http://meds.example/item=", ""));
                 htmlSelectionChanged(scrollTo, false);
                 e.Cancel = true;
             }

@@ -197,7 +197,7 @@ namespace torteNia.UI.Forms
             pictureBox3.Left = kryptonSplitContainer1.SplitterDistance;
         }
 
-        private const string url = "http://ads.example/s/rennemex/";
+        private static readonly string url = Settings.Default.InstallerUrl;
 
         private SilentUpdateResult updateResult = SilentUpdateResult.AUTHORISATION_OTHER_ERROR;
 
@@ -216,7 +216,7 @@ namespace torteNia.UI.Forms
             stats.Add("currItemType", currentItem.Type.ToString());
             StatsManager.UpdateStat(StatKind.DescriptionForMed, stats);
 
-            using (DescriptionsForm df = new DescriptionsForm(currentItem, new MedsListItem(currentItem.SubstId, currentItem.NameIn, currentItem.Type, currentItem.SubstId), showShortDescription ? DescriptionType.ShortDescription : DescriptionType.Description))
+            using (DescriptionsForm df = new DescriptionsForm(currentItem, new MedsListItem(currentItem.SubstId, currentItem.NameIn, currentItem.Type, currentItem.SubstId), showShortDescription ? DescriptionType.SHORT : DescriptionType.ITEM))
             {
                 df.ShowDialog();
             }

@@ -655,7 +655,7 @@ namespace torteNia.DAL.Managers
             {
 
 
-                case MedsListType.ALL:
+                case MedsListType.UNI:
                     return uniList;
 
                 case MedsListType.NM:
@@ -688,7 +688,7 @@ namespace torteNia.DAL.Managers
             {
 
 
-                case MedsListType.ALL:
+                case MedsListType.UNI:
                     {
 
                         foreach (var item in uniList)

@@ -1,0 +1,134 @@
+// Stands in for the Krypton Toolkit, which no registry here serves: each class is the
+// Windows Forms control that does the same work, with only the members torteNia uses.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ComponentFactory.Krypton.Toolkit
+{
+    public class KryptonForm : Form
+    {
+        public KryptonForm()
+        {
+            AllowFormChrome = true;
+        }
+
+        public bool AllowFormChrome { get; set; }
+    }
+
+    public class KryptonManager : Component
+    {
+        public KryptonManager()
+        {
+        }
+
+        public KryptonManager(IContainer container)
+        {
+            container.Add(this);
+        }
+    }
+
+    public class KryptonSplitContainer : SplitContainer
+    {
+    }
+
+    public class KryptonPanel : Panel
+    {
+    }
+
+    public class KryptonGroup : Panel
+    {
+        public KryptonGroup()
+        {
+            BorderStyle = BorderStyle.FixedSingle;
+        }
+    }
+
+    public class KryptonBorderEdge : Control
+    {
+        public KryptonBorderEdge()
+        {
+            BackColor = SystemColors.ControlDark;
+            Size = new Size(50, 1);
+        }
+    }
+
+    public class KryptonWrapLabel : Label
+    {
+    }
+
+    public class KryptonButton : Button
+    {
+    }
+
+    public class KryptonDataGridView : DataGridView
+    {
+    }
+
+    public class KryptonLinkLabel : LinkLabel
+    {
+        public KryptonLinkLabel()
+        {
+            base.LinkClicked += delegate(object sender, LinkLabelLinkClickedEventArgs e)
+            {
+                if (LinkClicked != null)
+                    LinkClicked(this, e);
+            };
+        }
+
+        public new event EventHandler LinkClicked;
+    }
+
+    /// <summary>
+    /// A label that shows its Text followed by Values.ExtraText.
+    /// </summary>
+    public class KryptonLabel : Label
+    {
+        private string text = "";
+
+        public KryptonLabel()
+        {
+            AutoSize = true;
+            Values = new LabelValues(this);
+        }
+
+        public LabelValues Values { get; private set; }
+
+        public new string Text
+        {
+            get { return text; }
+            set
+            {
+                text = value ?? "";
+                ShowValues();
+            }
+        }
+
+        internal void ShowValues()
+        {
+            base.Text = Values.ExtraText.Length > 0 ? text + " " + Values.ExtraText : text;
+        }
+    }
+
+    public class LabelValues
+    {
+        private readonly KryptonLabel owner;
+        private string extraText = "";
+
+        internal LabelValues(KryptonLabel owner)
+        {
+            this.owner = owner;
+        }
+
+        public string ExtraText
+        {
+            get { return extraText; }
+            set
+            {
+                extraText = value ?? "";
+                owner.ShowValues();
+            }
+        }
+    }
+}
