@@ -11,6 +11,19 @@ namespace torteNia.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono's Save writes an empty value for each user setting that was not set: set them all first.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (SettingsProperty property in Properties)
+            {
+                if (property.Attributes[typeof(UserScopedSettingAttribute)] != null)
+                    this[property.Name] = this[property.Name];
+            }
+            base.Save();
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("True")]
         public bool UseGrid
