@@ -64,6 +64,29 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonDataGridView : DataGridView
     {
+        protected override DataGridViewRowCollection CreateRowsInstance()
+        {
+            return new RowCollection(this);
+        }
+
+        /// <summary>
+        /// Mono adds a row before it sets the row's values, and raises SelectionChanged in between:
+        /// this sets them first, as the grid does on .NET.
+        /// </summary>
+        private class RowCollection : DataGridViewRowCollection
+        {
+            public RowCollection(DataGridView grid)
+                : base(grid)
+            {
+            }
+
+            public override int Add(params object[] values)
+            {
+                DataGridViewRow row = (DataGridViewRow)DataGridView.RowTemplate.Clone();
+                row.CreateCells(DataGridView, values);
+                return Add(row);
+            }
+        }
     }
 
     public class KryptonLinkLabel : LinkLabel

@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Data.Common;
 using System.Data.SQLite;
 using System.IO;
 using torteNia.DAL.Managers;
@@ -48,9 +50,8 @@ namespace torteNia.Tests
         /// </summary>
         public static void Create(string rows)
         {
-            IMedsManager manager = File.Exists(FilePath) ? AppContext.GetMedsManager() : null;
-            if (manager != null)
-                manager.Close(true);
+            if (File.Exists(FilePath))
+                AppContext.GetMedsManager().Close(true);
 
             Directory.CreateDirectory(DataDir);
             File.Delete(FilePath);
@@ -68,6 +69,9 @@ namespace torteNia.Tests
                     cmd.ExecuteNonQuery();
                 }
             }
+            DbConnection connection = AppContext.GetMedsManager().GetConnection();
+            if (connection.State != ConnectionState.Open)
+                connection.Open();
         }
 
         /// <summary>

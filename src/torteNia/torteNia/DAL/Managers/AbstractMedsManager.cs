@@ -607,6 +607,8 @@ namespace torteNia.DAL.Managers
                     }
                     pomList.Add(tmp);
                 }
+                for (; i < substs.Count; i++)
+                    pomList.Add(substs[i]);
 
 
                 //Właściwe mergowanie uniList
@@ -640,6 +642,9 @@ namespace torteNia.DAL.Managers
                     uniList.Add(tmp);
                     
                 }
+                for (; i < pomList.Count; i++)
+                    if (pomList[i].SubstId != 4832 && pomList[i].SubstId != 4378 && pomList[i].SubstId != 3349)
+                        uniList.Add(pomList[i]);
 
                 
 
