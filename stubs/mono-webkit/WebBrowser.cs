@@ -18,10 +18,13 @@ namespace Mono.WebKit
         private readonly DomDocument document;
         private readonly DomWindow window;
 
+        private readonly PageNavigation navigation;
+
         public WebBrowser()
         {
             document = new DomDocument(this);
             window = new DomWindow(this);
+            navigation = new PageNavigation(this);
         }
 
         internal PageView View { get; private set; }
@@ -32,7 +35,7 @@ namespace Mono.WebKit
         public IWindow Window => window;
         public IDocument Document => document;
         public bool Offline { get => throw Dom.Unused(); set => throw Dom.Unused(); }
-        public INavigation Navigation => throw Dom.Unused();
+        public INavigation Navigation => navigation;
 
         public event NodeEventHandler KeyDown;
         public event NodeEventHandler KeyPress;
@@ -165,7 +168,7 @@ namespace Mono.WebKit
             }
         }
 
-        private void RaiseLoadFinished()
+        internal void RaiseLoadFinished()
         {
             LoadFinishedEventHandler finished = LoadFinished;
             if (finished != null)
@@ -175,4 +178,42 @@ namespace Mono.WebKit
         }
     }
 #pragma warning restore 67
+
+    /// <summary>
+    /// Mono's WebBrowser reloads the page whenever the control is enabled or disabled (as when a
+    /// modal dialog opens), and forgets its Document until the reload finishes: the page that the
+    /// engine holds is shown again and reported loaded.
+    /// </summary>
+    internal class PageNavigation : INavigation
+    {
+        private readonly WebBrowser owner;
+
+        public PageNavigation(WebBrowser owner)
+        {
+            this.owner = owner;
+        }
+
+        public bool CanGoBack => false;
+        public bool CanGoForward => false;
+        public int HistoryCount => 0;
+
+        public void Reload()
+        {
+            if (owner.View != null)
+            {
+                owner.View.Invalidate();
+            }
+            owner.RaiseLoadFinished();
+        }
+
+        public void Reload(ReloadOption option) => Reload();
+        public bool Back() => throw Dom.Unused();
+        public bool Forward() => throw Dom.Unused();
+        public void Home() => throw Dom.Unused();
+        public void Stop() => throw Dom.Unused();
+        public void Go(int index) => throw Dom.Unused();
+        public void Go(int index, bool relative) => throw Dom.Unused();
+        public void Go(string url) => throw Dom.Unused();
+        public void Go(string url, LoadFlags flags) => throw Dom.Unused();
+    }
 }

@@ -19,14 +19,17 @@ namespace torteNia.Tests
     {
         public const string ClosedService = "http://127.0.0.1:9/webService1/updateService";
 
-        public static MainForm OpenMainForm()
+        public static MainForm OpenMainForm(string findIn = "UNI")
         {
             Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
             Settings.Default["LicenceServiceUrl"] = ClosedService;
             Settings.Default["UpdateServiceUrl"] = ClosedService;
             Settings.Default.UseGrid = true;
             Settings.Default.SortType = 1;
-            Settings.Default.FindIn = "UNI";
+            Settings.Default.FindIn = findIn;
+            Settings.Default.IsLayoutVertical = false;
+            Settings.Default.ShowDescriptionInNewWindow = false;
+            Settings.Default.MedsTabsVisible = 63;
 
             MainForm form = new MainForm();
             form.Show();
@@ -44,6 +47,22 @@ namespace torteNia.Tests
                 Thread.Sleep(10);
             }
             Assert.True(done());
+        }
+
+        /// <summary>Acts on the modal dialog of type T once it shows (act closes it).</summary>
+        public static void OnDialog<T>(Action<T> act) where T : Form
+        {
+            EventHandler idle = null;
+            idle = delegate
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                if (dialog != null)
+                {
+                    Application.Idle -= idle;
+                    act(dialog);
+                }
+            };
+            Application.Idle += idle;
         }
 
         public static T Field<T>(object owner, string name)
