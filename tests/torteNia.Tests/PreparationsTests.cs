@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Windows.Forms;
+using ComponentFactory.Krypton.Toolkit;
 using torteNia.UI.Controls;
 using torteNia.UI.Forms;
 using Xunit;
@@ -26,6 +28,22 @@ namespace torteNia.Tests
                 Assert.Equal(new[] { "10 szt.", "50 szt.", "100 ml", "20 szt." }, sorted);
                 Assert.Equal(new[] { "Panadol" }, filtered);
                 Assert.Equal(new[] { "Apap", "Apap", "Panadol", "Saridon" }, TestForms.Column(grid, "name"));
+            }
+        }
+
+        [Fact]
+        public void SeeAlso_ChoosingARelatedSubstance_ListsItsPreparations()
+        {
+            TestDatabase.Create(TestDatabase.Sample);
+            using (MainForm form = TestForms.OpenMainForm())
+            {
+                TestForms.Choose(TestForms.Field<SearchListPanel>(form, "searchListPanel1"), "paracetamol");
+                KryptonContextMenuItem related = TestForms.Field<KryptonContextMenuItems>(form, "seeAlsoContextMenuItems").Items.Single();
+
+                related.PerformClick();
+
+                Assert.Equal("Paracetamolum + Coffeinum", related.Text);
+                Assert.Equal(new[] { "Saridon" }, TestForms.Column(TestForms.Field<SortedDataGridView>(form, "kryptonDataGridView1"), "name"));
             }
         }
     }

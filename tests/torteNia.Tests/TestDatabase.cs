@@ -51,7 +51,10 @@ namespace torteNia.Tests
         public static void Create(string rows)
         {
             if (File.Exists(FilePath))
+            {
                 AppContext.GetMedsManager().Close(true);
+                AppContext.GetMedsManager().GetAtcTree().Remove(); // from an earlier test's window
+            }
 
             Directory.CreateDirectory(DataDir);
             File.Delete(FilePath);
