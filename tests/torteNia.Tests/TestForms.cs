@@ -19,11 +19,11 @@ namespace torteNia.Tests
     {
         public const string ClosedService = "http://127.0.0.1:9/webService1/updateService";
 
-        public static MainForm OpenMainForm(string findIn = "UNI")
+        public static MainForm OpenMainForm(string findIn = "UNI", string service = ClosedService)
         {
             Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
-            Settings.Default["LicenceServiceUrl"] = ClosedService;
-            Settings.Default["UpdateServiceUrl"] = ClosedService;
+            Settings.Default["LicenceServiceUrl"] = service;
+            Settings.Default["UpdateServiceUrl"] = service;
             Settings.Default.UseGrid = true;
             Settings.Default.SortType = 1;
             Settings.Default.FindIn = findIn;

@@ -1,10 +1,14 @@
 using System;
 using System.Diagnostics;
+using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using torteNia.Actualisation;
 using torteNia.Properties;
+using torteNia.UI.Forms;
+using torteNia.Utils;
 using Xunit;
 
 namespace torteNia.Tests
@@ -15,6 +19,8 @@ namespace torteNia.Tests
     public class UpdateServiceTests : IDisposable
     {
         private readonly Process service;
+        private readonly string url;
+        private readonly string statsDir = Path.Combine(Path.GetTempPath(), "torteNia-tests-stats");
 
         public UpdateServiceTests()
         {
@@ -25,14 +31,16 @@ namespace torteNia.Tests
 
             string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
                 "../../../../../stubs/update-service/bin/Debug/net48/update-service.exe"));
-            service = Process.Start(new ProcessStartInfo("mono", exe + " --port " + port + " --version 22005 --decree 44")
+            if (Directory.Exists(statsDir))
+                Directory.Delete(statsDir, true);
+            service = Process.Start(new ProcessStartInfo("mono", exe + " --port " + port + " --version 22005 --decree 44 --stats-dir " + statsDir)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
             service.StandardOutput.ReadLine(); // "listening on ..."
 
-            string url = "http://127.0.0.1:" + port + "/webService1/updateService";
+            url = "http://127.0.0.1:" + port + "/webService1/updateService";
             Settings.Default["LicenceServiceUrl"] = url;
             Settings.Default["UpdateServiceUrl"] = url;
         }
@@ -64,6 +72,27 @@ namespace torteNia.Tests
 
             Assert.True(manager.errorReturned);
             Assert.Equal(AuthorisationTools.GetErrorForCode(AuthorisationTools.ERR_UNKNOWINVALID_LIC), manager.errorCode);
+        }
+
+        [Fact]
+        public void Stats_AreSentToTheService_ThenRemoved_AndSavedOnClosing()
+        {
+            TestDatabase.Create(TestDatabase.Sample); // its last update is over a week old: the silent update runs
+            string saved = (string)typeof(StatsManager).GetField("_filePath", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            StatsManager.RemoveStats();
+
+            using (MainForm form = TestForms.OpenMainForm("UNI", url))
+            {
+                TestForms.Pump(() => !TestForms.Field<BackgroundWorker>(form, "silentUpdateWorker").IsBusy);
+                bool keptAfterSending = File.Exists(saved);
+                form.Close();
+
+                Assert.False(keptAfterSending);
+                Assert.True(File.Exists(saved));
+            }
+            string sent = File.ReadAllText(Directory.GetFiles(statsDir)[0]);
+            Assert.Contains("tkn=\"SPONSORA", sent);
+            Assert.Contains("<startApp ", sent);
         }
     }
 }
