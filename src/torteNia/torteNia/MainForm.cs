@@ -476,7 +476,7 @@ namespace torteNia.UI.Forms
 
         #endregion
 
-        private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
+        internal static void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             try
             {

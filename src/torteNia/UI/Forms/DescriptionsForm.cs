@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using torteNia.DAL.Managers;
 using torteNia.DAL.Types;
 using torteNia.Properties;
-using torteNia.Utils;
 
 namespace torteNia.UI.Forms
 {
@@ -74,31 +72,6 @@ namespace torteNia.UI.Forms
         private void DescriptionsForm_Load(object sender, EventArgs e)
         {
             this.webBrowser1.DocumentText = "<html><body>" + GetDescription() + "</body></html>";
-        }
-
-        private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
-        {
-            try
-            {
-                if (!e.Url.AbsolutePath.Equals("blank"))
-                {
-                    e.Cancel = true;
-                    if (IsExternalLinkScheme(e.Url))
-                        Process.Start(e.Url.AbsoluteUri);
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.LogError(ex, "error in DescriptionForm.WebBrowserNavigating");
-            }
-        }
-
-        private static bool IsExternalLinkScheme(Uri uri)
-        {
-            return uri.IsAbsoluteUri &&
-                   (uri.Scheme == Uri.UriSchemeHttp ||
-                    uri.Scheme == Uri.UriSchemeHttps ||
-                    uri.Scheme == Uri.UriSchemeMailto);
         }
     }
 }

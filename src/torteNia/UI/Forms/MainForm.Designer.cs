@@ -730,7 +730,7 @@ namespace torteNia.UI.Forms
             this.webBrowser1.Name = "webBrowser1";
             this.webBrowser1.Size = new System.Drawing.Size(696, 185);
             this.webBrowser1.TabIndex = 1;
-            this.webBrowser1.Navigating += new System.Windows.Forms.WebBrowserNavigatingEventHandler(this.webBrowser1_Navigating);
+            this.webBrowser1.Navigating += new System.Windows.Forms.WebBrowserNavigatingEventHandler(MainForm.webBrowser1_Navigating);
             // 
             // kryptonPanel4
             // 
