@@ -2,7 +2,6 @@
 // Windows Forms control that does the same work, with only the members torteNia uses.
 using System;
 using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace ComponentFactory.Krypton.Toolkit
@@ -19,10 +18,6 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonManager : Component
     {
-        public KryptonManager()
-        {
-        }
-
         public KryptonManager(IContainer container)
         {
             container.Add(this);
@@ -47,11 +42,6 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonBorderEdge : Control
     {
-        public KryptonBorderEdge()
-        {
-            BackColor = SystemColors.ControlDark;
-            Size = new Size(50, 1);
-        }
     }
 
     public class KryptonWrapLabel : Label
