@@ -24,4 +24,5 @@ mono stubs/update-service/bin/Debug/net48/update-service.exe --port "$port" "$@"
 service=$!
 trap 'kill $service' EXIT
 
-MONO_BROWSER_ENGINE=webkit mono "$bin/torteNia.exe"
+# a Polish desktop's culture: decimal commas and Polish collation
+LANG=pl_PL.UTF-8 MONO_BROWSER_ENGINE=webkit mono "$bin/torteNia.exe"

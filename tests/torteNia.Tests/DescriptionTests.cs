@@ -52,7 +52,7 @@ namespace torteNia.Tests
 
                 Assert.Contains(">Panadol", Description(form));
                 Assert.Contains("cena 100%", Description(form));
-                Assert.Contains("9.99 zł", Description(form));
+                Assert.Contains("9,99 zł", Description(form));
             }
         }
 

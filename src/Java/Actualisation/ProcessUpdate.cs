@@ -41,6 +41,7 @@ namespace torteNia.Actualisation
         {
             publishProgress("title", "Przetwarzanie danych", "");
             string[] files = Directory.GetFiles(_cacheDir, "update*.dat");
+            Array.Sort(files, StringComparer.Ordinal);
 		    if (files.Length > 0) 
             { 
 			try 

@@ -708,7 +708,7 @@ namespace torteNia.DAL.Managers
                                 {
                                     foreach (var outSubst in substContained[item.SubstId])
                                     {
-                                        if (!outSubst.Text.StartsWith(filter.ToLower()) && !filteredList.Contains(outSubst))
+                                        if (!outSubst.Text.ToLower().StartsWith(filter.ToLower()) && !filteredList.Contains(outSubst))
                                             filteredList.Add(outSubst);
                                     }
                                 }
@@ -1242,6 +1242,8 @@ namespace torteNia.DAL.Managers
                 
 
                 rpNames.Clear();
+
+                refundKindNames.Clear();
 
                 substDepends.Clear();
 
