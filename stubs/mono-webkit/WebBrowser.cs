@@ -82,13 +82,11 @@ namespace Mono.WebKit
             return true;
         }
 
+        // Mono calls this from the control's finalizer too: the view is the control's child, and
+        // is disposed with it when the control is disposed, never here.
         public void Shutdown()
         {
-            if (View != null)
-            {
-                View.Dispose();
-                View = null;
-            }
+            View = null;
         }
 
         public void FocusIn(FocusOption focus)
