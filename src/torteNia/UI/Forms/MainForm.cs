@@ -518,7 +518,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(10);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(10);
                 if (this.backgroundWorker1.CancellationPending)
                 {
@@ -540,7 +539,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(25);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(25);
 
                 if (this.backgroundWorker1.CancellationPending)
@@ -554,7 +552,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(35);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(35);
 
                 if (this.backgroundWorker1.CancellationPending)
@@ -568,7 +565,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(60);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(60);
                 if (this.backgroundWorker1.CancellationPending)
                 {
@@ -581,7 +577,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(80);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(80);
                 if (this.backgroundWorker1.CancellationPending)
                 {
@@ -594,7 +589,6 @@ namespace torteNia.UI.Forms
 
                 WaitCursorsManager.RaiseProgressChanged(90);
 
-                Application.DoEvents();
                 this.backgroundWorker1.ReportProgress(90);
                 if (this.backgroundWorker1.CancellationPending)
                 {
