@@ -47,7 +47,8 @@ namespace torteNia.Tests
 
         public void Dispose()
         {
-            service.Kill();
+            if (!service.HasExited)
+                service.Kill();
             service.WaitForExit();
         }
 
