@@ -1,5 +1,6 @@
 // Stands in for the Krypton Navigator, which no registry here serves: a TabControl that shows
-// the pages whose Visible is true, in their own order, and buttons on its tab strip that open menus.
+// the pages whose Visible is true, in their own order, and buttons on its tab strip that open menus;
+// in Panel mode it has no strip and shows the selected page alone.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -35,9 +36,18 @@ namespace ComponentFactory.Krypton.Toolkit
 
 namespace ComponentFactory.Krypton.Navigator
 {
+    /// <summary>BarTabGroup: a tab strip over the pages; Panel: the program switches the pages itself.</summary>
+    public enum NavigatorMode
+    {
+        BarTabGroup,
+        Panel
+    }
+
     public class KryptonNavigator : Panel
     {
         private readonly TabControl tabs = new TabControl();
+        private NavigatorMode navigatorMode;
+        private KryptonPage panelPage;
 
         public KryptonNavigator()
         {
@@ -58,14 +68,41 @@ namespace ComponentFactory.Krypton.Navigator
 
         public ButtonSpecCollection ButtonSpecs { get; private set; }
 
-        public KryptonPage SelectedPage
+        /// <summary>Panel mode takes the tab strip away; set it before the pages are added.</summary>
+        public NavigatorMode NavigatorMode
         {
-            get { return tabs.SelectedTab as KryptonPage; }
+            get { return navigatorMode; }
             set
             {
-                if (value != null && tabs.TabPages.Contains(value))
+                navigatorMode = value;
+                tabs.Visible = value != NavigatorMode.Panel;
+            }
+        }
+
+        public KryptonPage SelectedPage
+        {
+            get { return navigatorMode == NavigatorMode.Panel ? panelPage : tabs.SelectedTab as KryptonPage; }
+            set
+            {
+                if (navigatorMode == NavigatorMode.Panel)
+                    ShowPanelPage(value);
+                else if (value != null && tabs.TabPages.Contains(value))
                     tabs.SelectedTab = value;
             }
+        }
+
+        /// <summary>In Panel mode: puts the page in the navigator alone, filling it.</summary>
+        private void ShowPanelPage(KryptonPage page)
+        {
+            if (page == null || page == panelPage || !Pages.Contains(page))
+                return;
+            if (panelPage != null)
+                Controls.Remove(panelPage);
+            panelPage = page;
+            page.Dock = DockStyle.Fill;
+            Controls.Add(page);
+            if (SelectedPageChanged != null)
+                SelectedPageChanged(this, System.EventArgs.Empty);
         }
 
         public event System.EventHandler SelectedPageChanged;
@@ -73,6 +110,8 @@ namespace ComponentFactory.Krypton.Navigator
         /// <summary>Puts a page on the tab strip at its own place, or takes it off.</summary>
         internal void ShowPage(KryptonPage page)
         {
+            if (navigatorMode == NavigatorMode.Panel)
+                return;
             if (!page.Visible || !Pages.Contains(page))
             {
                 tabs.TabPages.Remove(page);

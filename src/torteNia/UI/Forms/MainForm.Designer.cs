@@ -399,6 +399,7 @@ namespace torteNia.UI.Forms
             // menuDropButton4
             // 
             this.menuDropButton4.Dock = System.Windows.Forms.DockStyle.Left;
+            this.menuDropButton4.Enabled = false;
             this.menuDropButton4.KryptonContextMenu = this.seeAlsoContextMenu;
             this.menuDropButton4.Location = new System.Drawing.Point(413, 3);
             this.menuDropButton4.Name = "menuDropButton4";
@@ -495,6 +496,7 @@ namespace torteNia.UI.Forms
             this.kryptonNavigator2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.kryptonNavigator2.Location = new System.Drawing.Point(0, 0);
             this.kryptonNavigator2.Name = "kryptonNavigator2";
+            this.kryptonNavigator2.NavigatorMode = ComponentFactory.Krypton.Navigator.NavigatorMode.Panel;
             this.kryptonNavigator2.Pages.AddRange(new ComponentFactory.Krypton.Toolkit.KryptonPage[] {
             this.kryptonPage1,
             this.kryptonPage2,
