@@ -80,7 +80,7 @@ namespace torteNia.Actualisation
                 }
 
             }
-            catch (IOException)
+            catch (Exception)
             {
                 _errorReturned = true;
                 _errorCode = "Nie udało się nawiązać połączenia, spróbuj ponownie później.";

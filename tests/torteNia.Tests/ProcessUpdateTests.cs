@@ -82,17 +82,24 @@ namespace torteNia.Tests
             Assert.Equal(0L, Sql("SELECT count(*) FROM tradenames WHERE _id = 23"));
         }
 
-        [Fact]
-        public void ATimestampThatDoesNotParse_RollsEverythingBack()
+        [Theory]
+        [InlineData(0, null)]                     // a timestamp
+        [InlineData(2, "8|brak")]                 // a deletion
+        [InlineData(26, "24|Ibuprom||brak|1")]    // a table's row
+        public void AFileThatDoesNotParse_RollsEverythingBack_AndIsKept(int payloadType, string row)
         {
             TestDatabase.Create(TestDatabase.Sample);
             Write(1, 26, "23|Płyn Lugola||0|1");
-            UpdateDialogTests.WriteUpdateFile(2, 0, Encoding.ASCII.GetBytes("brak daty".PadLeft(20)));
+            if (row == null)
+                UpdateDialogTests.WriteUpdateFile(2, 0, Encoding.ASCII.GetBytes("brak daty".PadLeft(20)));
+            else
+                Write(2, payloadType, row);
 
             Assert.False(new ProcessUpdate().Update());
 
             Assert.Equal(0L, Sql("SELECT count(*) FROM tradenames WHERE _id = 23"));
             Assert.Equal(0L, Sql("SELECT lasttimestamp FROM version"));
+            Assert.Single(Directory.GetFiles(UpdateDir, "update*.dat"));
         }
     }
 }

@@ -16,6 +16,8 @@ namespace torteNia.Tests
             TestDatabase.Create(TestDatabase.Sample);
             using (MainForm form = TestForms.OpenMainForm())
             {
+                // the firms' index shown, no firm chosen yet
+                TestForms.Field<KryptonNavigator>(form, "kryptonNavigator1").SelectedPage = TestForms.Field<KryptonPage>(form, "ffTab");
                 TestForms.OnDialog<SettingsForm>(dialog =>
                 {
                     TestForms.Field<RadioButton>(dialog, "verticalRadioButton").Checked = true;

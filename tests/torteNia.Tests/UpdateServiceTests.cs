@@ -95,5 +95,17 @@ namespace torteNia.Tests
             Assert.Contains("tkn=\"SPONSORA", sent);
             Assert.Contains("<startApp ", sent);
         }
+
+        [Fact]
+        public void Stats_WithTheServiceUnreachable_AreNotSent_AndTheConnectionErrorIsSet()
+        {
+            Settings.Default["LicenceServiceUrl"] = TestForms.ClosedService;
+            StatsSender sender = new StatsSender(new byte[] { 1 }, StatsType.STATS);
+
+            Assert.False(sender.SendStats());
+
+            Assert.True(sender._errorReturned);
+            Assert.Equal("Nie udało się nawiązać połączenia, spróbuj ponownie później.", sender._errorCode);
+        }
     }
 }

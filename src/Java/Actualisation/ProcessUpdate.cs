@@ -188,7 +188,7 @@ namespace torteNia.Actualisation
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {
@@ -224,6 +224,7 @@ namespace torteNia.Actualisation
                 catch (Exception e)
                 {
                     log("error ex: "+e.Message);
+                    throw;
                 }
                 finally
                 {

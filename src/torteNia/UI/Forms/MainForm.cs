@@ -691,6 +691,7 @@ namespace torteNia.UI.Forms
             {
                 itemsLabel.Text = "Preparaty";
                 itemsLabel.Values.ExtraText = "";
+                return;
             }
 
             switch (listType)
