@@ -162,4 +162,6 @@ namespace torteNia.Actualisation
 
         }
 	}
+
+    public enum StatsType { STATS = 1, ERRORS = 2 };
 }

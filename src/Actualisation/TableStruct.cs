@@ -27,4 +27,6 @@ namespace torteNia.Actualisation
 	{}
 
     }
+
+    public enum ColumnTypeEnum { INTEGER, STRING, REAL, BLOB };
 }

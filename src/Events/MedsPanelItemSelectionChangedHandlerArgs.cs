@@ -12,4 +12,6 @@ namespace MedsModule.events
 
         public SubstAndItemInfo Item { get; private set; }
     }
+
+    public delegate void MedsPanelItemSelectionChangedHandler(object sender, MedsPanelItemSelectionChangedHandlerArgs args);
 }

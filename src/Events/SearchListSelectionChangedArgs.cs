@@ -15,4 +15,6 @@ namespace MedsModule.events
 
         public MedsListType? Type { get; private set; }
     }
+
+    public delegate void SearchListSelectionChangedHandler(object sender, SearchListSelectionChangedArgs args);
 }

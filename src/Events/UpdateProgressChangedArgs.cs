@@ -14,4 +14,6 @@ namespace torteNia.Events
 
         public string[] Args { get; private set; }
     }
+
+    public delegate void UpdateProgressChangedHandler(object sender, UpdateProgressChangedArgs args);
 }

@@ -115,4 +115,6 @@ namespace torteNia.Utils
             }
         }
     }
+
+    public enum FilterType { Dose, Pack, Type };
 }

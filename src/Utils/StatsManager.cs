@@ -177,4 +177,6 @@ namespace torteNia.Utils
             }
         }
     }
+
+    public enum StatKind { StartApp, SearchResult, SettingsChanged, Filters, DescriptionForSubst, DescriptionForMed, SeeAlso, MainGridSelectionChanged, Banner }
 }

@@ -38,4 +38,20 @@ namespace torteNia.DAL.Types
             return Text;
         }
     }
+
+    public enum MedsItemType { TRADENAME, SUBST, SUBSTDEPENDS, OTHER }
+    public enum MedsListType {
+        [System.ComponentModel.Description("Indeks uniwersalny")]
+        UNI,
+        [System.ComponentModel.Description("Indeks nazw handlowych")]
+        NH,
+        [System.ComponentModel.Description("Indeks nazw międzynarodowych")]
+        NM,
+        [System.ComponentModel.Description("Indeks ATC")]
+        ATC,
+        [System.ComponentModel.Description("Indeks grup farmakoterapeutycznych")]
+        GF,
+        [System.ComponentModel.Description("Indeks firm")]
+        FF
+    }
 }

@@ -74,4 +74,6 @@ namespace torteNia.UI.Forms
             this.webBrowser1.DocumentText = "<html><body>" + GetDescription() + "</body></html>";
         }
     }
+
+    public enum DescriptionType { SUBST, ITEM, SHORT };
 }

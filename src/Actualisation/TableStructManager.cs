@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
-using torteNia.DAL.Types;
 
 namespace torteNia.Actualisation {
     public class TableStructManager {
@@ -457,77 +455,4 @@ namespace torteNia.Actualisation {
             this.REFUND_KIND_NAMES.Columns[2] = new TableColumn("name", ColumnTypeEnum.STRING);
         }
     }
-}
-
-namespace MedsModule.events {
-    public delegate void MedsPanelItemSelectionChangedHandler(object sender, MedsPanelItemSelectionChangedHandlerArgs args);
-    public delegate void SearchListSelectionChangedHandler(object sender, SearchListSelectionChangedArgs args);
-}
-
-namespace torteNia.Actualisation {
-    public enum ColumnTypeEnum { INTEGER, STRING, REAL, BLOB };
-
-    public enum StatsType { STATS = 1, ERRORS = 2 };
-}
-
-namespace torteNia.DAL.Managers {
-    public interface IMedsManager {
-        void CreateContext(string server, string user, string passwd);
-        void CacheCommons();
-        void CacheSubstDepends();
-        void CacheOther();
-        void CacheTradeNames();
-        void CacheATC();
-        void CacheSubsts();
-        void MergeUniList();
-        List<MedsListItem> GetFullList(MedsListType type);
-        List<MedsListItem> GetFilteredList(MedsListType type, string filter);
-        void GetGridItemsForMedListItem(ref List<MedGridItem> items, MedsListItem item, MedsListType type);
-        void Close(bool closeConnection);
-        SubstAndItemInfo GetEmptyItem();
-        SubstAndItemInfo GetItem(int itemid, int substId, int contentId);
-        string GetSubstDescription(int id, MedsItemType type);
-        string GetItemDescription(int id, string pl, int shortDescIdx, bool vertical);
-        TreeNode GetAtcTree();
-        string GetItemShortDescription(int itemShortDescId, string name);
-        bool SubstHasDescription(MedsListItem id);
-        string GetRPDescription(string value);
-        DateTime GetLastUpdate();
-        Int64 GetLastTimestamp();
-        string GetLastDecreeDescription();
-        int GetLastDecree();
-        System.Data.Common.DbConnection GetConnection();
-    }
-}
-
-namespace torteNia.DAL.Types {
-    public enum MedsItemType { TRADENAME, SUBST, SUBSTDEPENDS, OTHER }
-    public enum MedsListType {
-        [System.ComponentModel.Description("Indeks uniwersalny")]
-        UNI,
-        [System.ComponentModel.Description("Indeks nazw handlowych")]
-        NH,
-        [System.ComponentModel.Description("Indeks nazw międzynarodowych")]
-        NM,
-        [System.ComponentModel.Description("Indeks ATC")]
-        ATC,
-        [System.ComponentModel.Description("Indeks grup farmakoterapeutycznych")]
-        GF,
-        [System.ComponentModel.Description("Indeks firm")]
-        FF
-    }
-}
-
-namespace torteNia.Events {
-    public delegate void UpdateProgressChangedHandler(object sender, UpdateProgressChangedArgs args);
-}
-
-namespace torteNia.UI.Forms {
-    public enum DescriptionType { SUBST, ITEM, SHORT };
-    public enum SilentUpdateResult { AUTHORISATION_NOTOKEN, AUTHORISATION_NEWVERSION, AUTHORISATION_OTHER_ERROR, AUTHORISATION_SHOWUPDATEINFO, DOWNLOADERROR, OK };
-}
-
-namespace torteNia.Utils {
-    public enum FilterType { Dose, Pack, Type };
-    public enum StatKind { StartApp, SearchResult, SettingsChanged, Filters, DescriptionForSubst, DescriptionForMed, SeeAlso, MainGridSelectionChanged, Banner }
 }

@@ -703,4 +703,6 @@ namespace torteNia.UI.Forms
         }
         }
     }
+
+    public enum SilentUpdateResult { AUTHORISATION_NOTOKEN, AUTHORISATION_NEWVERSION, AUTHORISATION_OTHER_ERROR, AUTHORISATION_SHOWUPDATEINFO, DOWNLOADERROR, OK };
 }
