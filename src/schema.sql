@@ -1,5 +1,5 @@
 -- The schema of meds_all_data.db: the tables and columns that the vendor's update fills
--- (TableStructManager in Criteo.cs) and that the managers read. No medicines: those come
+-- (TableStructManager) and that the managers read. No medicines: those come
 -- only from the vendor's licensed update service.
 CREATE TABLE version (version_no INTEGER, lastupdate TEXT, lasttimestamp INTEGER);
 INSERT INTO version (version_no, lastupdate, lasttimestamp) VALUES (1, NULL, 0);
