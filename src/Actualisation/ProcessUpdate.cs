@@ -139,12 +139,12 @@ namespace torteNia.Actualisation
             using (SQLiteCommand cmd = new SQLiteCommand(conn))
             {
                 cmd.CommandText = "update version set lastupdate = ?, lasttimestamp = ?";
-                SQLiteParameter param = new SQLiteParameter();
-                SQLiteParameter param2 = new SQLiteParameter();
-                cmd.Parameters.Add(param);
-                cmd.Parameters.Add(param2);
-                param.Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                param2.Value = timestamp;
+                SQLiteParameter lastUpdateParam = new SQLiteParameter();
+                SQLiteParameter lastTimestampParam = new SQLiteParameter();
+                cmd.Parameters.Add(lastUpdateParam);
+                cmd.Parameters.Add(lastTimestampParam);
+                lastUpdateParam.Value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                lastTimestampParam.Value = timestamp;
                 cmd.ExecuteNonQuery();
             }
         }
@@ -242,7 +242,7 @@ namespace torteNia.Actualisation
         }
 
 
-        private void readAndParseFile(FileStream streamReader, TableStruct tableStruct,
+        private void readAndParseFile(FileStream inputstr, TableStruct tableStruct,
                 TableStructManager tables, TableStructInserter inserter) 
         { 
 			publishProgress("Przetwarzanie danych: "+tableStruct.HumanName, "0"); 
@@ -251,12 +251,12 @@ namespace torteNia.Actualisation
             byte[] sizebytes = new byte[4];
             int readb = 0;
             byte[] rowbytes = null;
-            while (streamReader.Read(sizebytes, 0, sizebytes.Length) > 0)
+            while (inputstr.Read(sizebytes, 0, sizebytes.Length) > 0)
             {
                 readb = readb + 4;
                 int rowlength = AuthorisationTools.ByteArrayToIntBinary(sizebytes, 0);
                 rowbytes = new byte[rowlength];
-                streamReader.Read(rowbytes, 0, rowlength);
+                inputstr.Read(rowbytes, 0, rowlength);
                 if (tableStruct.ContainsBlob)
                 {
                     parseRow(rowbytes, tableStruct, tables, inserter);
@@ -362,12 +362,12 @@ namespace torteNia.Actualisation
         private void parseRow(String row, TableStruct tableStruct, TableStructManager tables, TableStructDeleter deleter)
         {
             int[] startSep = { 0 };
-            int anytab = int.Parse(AuthorisationTools.GetField(row,startSep));
+            int deltabIdx = int.Parse(AuthorisationTools.GetField(row,startSep));
             int idval = int.Parse(AuthorisationTools.GetField(row, startSep));
-            TableStruct dtab = tables.GetTableStructForDelTab(anytab);
+            TableStruct dtab = tables.GetTableStructForDelTab(deltabIdx);
             if(dtab == null)
             {
-                log("dels: " + anytab);
+                log("dels: " + deltabIdx);
                 return;
             }
 
