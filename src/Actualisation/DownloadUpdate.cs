@@ -144,17 +144,17 @@ namespace torteNia.Actualisation
             var resp = new byte[8];
             inStr.Read(resp, 0, resp.Length);
 
-            int size = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
+            int payloadType = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
             int command = AuthorisationTools.ByteArrayToIntBinary(resp, 0);
             int sid = AuthorisationTools.ByteArrayToIntBinary(resp, 4);
 
             var payloadName = "dane końcowe";
-            var currTable = size;
+            var currTable = payloadType;
             if (currTable == 0) currTable = 27;
             else
             {
-                if (tablesManager.GetTableStructForPayloadType(size) != null)
-                    payloadName = tablesManager.GetTableStructForPayloadType(size).HumanName;
+                if (tablesManager.GetTableStructForPayloadType(payloadType) != null)
+                    payloadName = tablesManager.GetTableStructForPayloadType(payloadType).HumanName;
             }
             publishProgress("current", "" + currTable);
             var buff = new byte[4096];
@@ -165,21 +165,21 @@ namespace torteNia.Actualisation
             if ((command & AuthorisationTools.RES_CMD_MASK) == AuthorisationTools.RES_CMD_ERROR)
             {
                 log("ERROR");
-                log("error type: " + size + " " + AuthorisationTools.GetErrorForCode(size));
-                ErrorCode = AuthorisationTools.GetErrorForCode(size);
+                log("error type: " + payloadType + " " + AuthorisationTools.GetErrorForCode(payloadType));
+                ErrorCode = AuthorisationTools.GetErrorForCode(payloadType);
                 return false;
             }
 
             if ((command & AuthorisationTools.RES_CMD_CONTINUE) == AuthorisationTools.RES_CMD_CONTINUE)
             {
-                log("payload: " + size);
-                log("progress " + (size*10));
+                log("payload: " + payloadType);
+                log("progress " + (payloadType*10));
                 log("continue OK");
             }
 
             if ((command & AuthorisationTools.RES_CMD_EOUPDATE) == AuthorisationTools.RES_CMD_EOUPDATE)
             {
-                log("payload: " + size);
+                log("payload: " + payloadType);
                 log("EOUPDATE");
                 UpdateEndedProperly = true;
             }
@@ -201,23 +201,23 @@ namespace torteNia.Actualisation
                         }
                         bs.Write(buff, 0, n);
                     }
-                    var tmp = bs.ToArray();
+                    var data = bs.ToArray();
 
-                    publishProgress("Pobieranie danych: " + payloadName, "" + (tmp.Length / 1024) + "kB");
+                    publishProgress("Pobieranie danych: " + payloadName, "" + (data.Length / 1024) + "kB");
 
                     int msgCrc = 0;
                     int msgSize = 0;
-                    bool hasTrailer = tmp.Length >= 12;
+                    bool hasTrailer = data.Length >= 12;
                     if (hasTrailer)
                     {
-                        msgCrc = AuthorisationTools.ByteArrayToIntBinary(tmp, tmp.Length - 4);
-                        msgSize = AuthorisationTools.ByteArrayToIntBinary(tmp, tmp.Length-8);
+                        msgCrc = AuthorisationTools.ByteArrayToIntBinary(data, data.Length - 4);
+                        msgSize = AuthorisationTools.ByteArrayToIntBinary(data, data.Length-8);
                     }
                     log("dl pakietu: " + msgSize);
                     if (hasTrailer)
                     {
-                        for (int i = 0; i < (tmp.Length - 4); i++)
-                            calculatedCrc.updateCRC(tmp[i]);
+                        for (int i = 0; i < (data.Length - 4); i++)
+                            calculatedCrc.updateCRC(data[i]);
                     }
 
                     if (hasTrailer && msgCrc == calculatedCrc.getFinalCRC())
@@ -234,10 +234,10 @@ namespace torteNia.Actualisation
                         retryNeeded = true;
                     }
 
-                    var dataWithoutCRC = new byte[Math.Max(tmp.Length - 12, 0)];
-                    Buffer.BlockCopy(tmp, 0, dataWithoutCRC, 0, dataWithoutCRC.Length);
+                    var dataWithoutCRC = new byte[Math.Max(data.Length - 12, 0)];
+                    Buffer.BlockCopy(data, 0, dataWithoutCRC, 0, dataWithoutCRC.Length);
 
-                    tmp = null;
+                    data = null;
 
                     if (!retryNeeded)
                     {
@@ -248,7 +248,7 @@ namespace torteNia.Actualisation
                             FileStream fs =
                                 File.OpenWrite(Path.Combine(_cacheDir, String.Format("update{0:000000}.dat", reqId)));
 
-                            fs.Write(AuthorisationTools.intBinaryToByteArray(size), 0, 4);
+                            fs.Write(AuthorisationTools.intBinaryToByteArray(payloadType), 0, 4);
                             while ((n = gZipInputStream.Read(buff, 0, buff.Length)) > 0)
                             {
                                 fs.Write(buff, 0, n);
@@ -272,15 +272,15 @@ namespace torteNia.Actualisation
                     {
                         bs.Write(buff, 0, n);
                     }
-                    var tmp = bs.ToArray();
+                    var data = bs.ToArray();
 
                     int msgCrc = 0;
-                    bool hasTrailer = tmp.Length >= 32;
+                    bool hasTrailer = data.Length >= 32;
                     if (hasTrailer)
                     {
-                        msgCrc = AuthorisationTools.ByteArrayToIntBinary(tmp, 28);
+                        msgCrc = AuthorisationTools.ByteArrayToIntBinary(data, 28);
                         for (int i = 0; i < 28; i++)
-                            calculatedCrc.updateCRC(tmp[i]);
+                            calculatedCrc.updateCRC(data[i]);
                     }
 
                     if (hasTrailer && msgCrc == calculatedCrc.getFinalCRC())
@@ -300,8 +300,8 @@ namespace torteNia.Actualisation
                     if (!retryNeeded)
                     {
                         var outStr = File.OpenWrite(Path.Combine(_cacheDir, String.Format("update{0:000000}.dat", reqId)));
-                        outStr.Write(AuthorisationTools.intBinaryToByteArray(size), 0, 4);
-                        outStr.Write(tmp, 0, 20);
+                        outStr.Write(AuthorisationTools.intBinaryToByteArray(payloadType), 0, 4);
+                        outStr.Write(data, 0, 20);
                         outStr.Flush();
                         outStr.Close();
                     }
