@@ -90,7 +90,7 @@ namespace torteNia.Actualisation
             var resp = new byte[8];
             inStr.Read(resp, 0, resp.Length);
 
-            int size = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
+            int errCode = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
             int command = AuthorisationTools.ByteArrayToIntBinary(resp, 0);
             int sid = AuthorisationTools.ByteArrayToIntBinary(resp, 4);
 
@@ -98,13 +98,13 @@ namespace torteNia.Actualisation
             int n;
             int count = 0;
 
-            Utils.DebugLogger.Log("UPDATE resp", (size+"\t"+command+"\t"+sid));
+            Utils.DebugLogger.Log("UPDATE resp", (errCode+"\t"+command+"\t"+sid));
             
             if ((command & AuthorisationTools.RES_CMD_MASK) == AuthorisationTools.RES_CMD_ERROR)
             {
                 _errorReturned = true;
-                _errorCode = AuthorisationTools.GetErrorForCode(size);
-                Utils.DebugLogger.Log("UPDATE resp err", size.ToString());
+                _errorCode = AuthorisationTools.GetErrorForCode(errCode);
+                Utils.DebugLogger.Log("UPDATE resp err", errCode.ToString());
                 return false;
             }
 
@@ -147,13 +147,13 @@ namespace torteNia.Actualisation
 
                 int[] offset = { 0 };
                 var tmpS = AuthorisationTools.GetField(buff, offset);
-                var freep = AuthorisationTools.GetField(buff, offset);
-                var paykind = AuthorisationTools.GetField(buff, offset);
+                var versionBytes = AuthorisationTools.GetField(buff, offset);
+                var decreeBytes = AuthorisationTools.GetField(buff, offset);
                 AuthorisationTools.GetField(buff, offset);
 
                 int.Parse(Encoding.UTF8.GetString(tmpS));
-                newestVersion = int.Parse(Encoding.UTF8.GetString(freep));
-                newestDecree = int.Parse(Encoding.UTF8.GetString(paykind));
+                newestVersion = int.Parse(Encoding.UTF8.GetString(versionBytes));
+                newestDecree = int.Parse(Encoding.UTF8.GetString(decreeBytes));
 
             }
             return true;
