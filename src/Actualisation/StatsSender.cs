@@ -37,11 +37,11 @@ namespace torteNia.Actualisation
         {
             try
             {
-                var httpWebRequest2 =  WebRequest.Create(url);
+                var webRequest =  WebRequest.Create(url);
 
-                httpWebRequest2.Method = "POST";
-                httpWebRequest2.ContentType = "text/xml; charset=UTF-8";
-                using (var stream = httpWebRequest2.GetRequestStream())
+                webRequest.Method = "POST";
+                webRequest.ContentType = "text/xml; charset=UTF-8";
+                using (var stream = webRequest.GetRequestStream())
                 {
                     try
                     {
@@ -65,7 +65,7 @@ namespace torteNia.Actualisation
                 try
                 {
 
-                    instr = httpWebRequest2.GetResponse().GetResponseStream();
+                    instr = webRequest.GetResponse().GetResponseStream();
                     return processResponse(instr);
 
                 }
@@ -95,10 +95,10 @@ namespace torteNia.Actualisation
             inStr.Read(headerb, 0, headerb.Length);
             int errCode = (255 & headerb[1]) << 8 | (255 & headerb[0]);
 
-            int first4 = AuthorisationTools.ByteArrayToIntBinary(headerb, 0);
+            int command = AuthorisationTools.ByteArrayToIntBinary(headerb, 0);
 
             // we expect authentication header
-            if ((first4 & -16777216) == 50331648)
+            if ((command & -16777216) == 50331648)
             {
                 // error returned
 
@@ -106,7 +106,7 @@ namespace torteNia.Actualisation
                 _errorCode = AuthorisationTools.GetErrorForCode(errCode);
                 return false;
             }
-            else if ((first4 & 973078528) == 973078528)
+            else if ((command & 973078528) == 973078528)
             {
                 return true;
             }
