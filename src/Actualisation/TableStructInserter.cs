@@ -9,9 +9,9 @@ namespace torteNia.Actualisation
         private TableStruct tablestruct;
         private Dictionary<String, SQLiteParameter> parameters;
         private SQLiteCommand cmd;
-        public TableStructInserter(TableStruct str)
+        public TableStructInserter(TableStruct tableStruct)
         {
-            tablestruct = str;
+            tablestruct = tableStruct;
         }
 
         public Dictionary<String, SQLiteParameter> Parameters
