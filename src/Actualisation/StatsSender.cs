@@ -83,7 +83,7 @@ namespace torteNia.Actualisation
             catch (Exception)
             {
                 _errorReturned = true;
-                _errorCode = "Nie udało się nawiązać połączenia, spróbuj ponownie później.";
+                _errorCode = AuthorisationTools.ERR_CONNECTION;
                 return false;
             }
         }
@@ -137,7 +137,7 @@ namespace torteNia.Actualisation
             {
                 // przekroczyliśmy 128 MB 
                 _errorReturned = true;
-                _errorCode = "Za dużo danych";
+                _errorCode = AuthorisationTools.ERR_FILETOBIG;
                 return null;
 
             }
