@@ -246,8 +246,8 @@ namespace torteNia.DAL.Managers
             using (var command = conn.CreateCommand())
             {
                 int subsid = 0;
-                int constid = 0;
-                string name_s, name__c;
+                int containId = 0;
+                string substName, containName;
 
                 command.CommandText = @"SELECT sb.subst_idx,sb.contain_idx,s1.name_in AS namesub,s2.name_in AS namecontain FROM substdepends sb
                                         JOIN substs s1 ON sb.subst_idx = s1._id
@@ -259,18 +259,18 @@ namespace torteNia.DAL.Managers
                     while (reader.Read())
                     {
                         subsid = Convert.ToInt32(reader["subst_idx"]);
-                        constid = Convert.ToInt32(reader["contain_idx"]);
-                        name_s = Convert.ToString(reader["namesub"]);
-                        name__c = Convert.ToString(reader["namecontain"]);
+                        containId = Convert.ToInt32(reader["contain_idx"]);
+                        substName = Convert.ToString(reader["namesub"]);
+                        containName = Convert.ToString(reader["namecontain"]);
 
-                        if (!substContained.ContainsKey(constid))
-                            substContained[constid] = new List<MedsListItem>();
+                        if (!substContained.ContainsKey(containId))
+                            substContained[containId] = new List<MedsListItem>();
 
                         if (!substDepends.ContainsKey(subsid))
                             substDepends[subsid] = new List<MedsListItem>();
 
-                        substContained[constid].Add(new MedsListItem(subsid, name_s, MedsItemType.SUBSTDEPENDS, subsid));
-                        substDepends[subsid].Add(new MedsListItem(constid, name__c, MedsItemType.SUBST, constid));
+                        substContained[containId].Add(new MedsListItem(subsid, substName, MedsItemType.SUBSTDEPENDS, subsid));
+                        substDepends[subsid].Add(new MedsListItem(containId, containName, MedsItemType.SUBST, containId));
 
                     }
 
