@@ -393,7 +393,7 @@ namespace torteNia.DAL.Managers
             using (var command = conn.CreateCommand())
             {
 
-                string par = "";
+                string suffix = "";
                 MedsItemType MedItemType = MedsItemType.TRADENAME;
 
 
@@ -409,11 +409,11 @@ namespace torteNia.DAL.Managers
 
 
                         if (reader["name_sufix"] != DBNull.Value)
-                            par = " " + Convert.ToString(reader["name_sufix"]);
+                            suffix = " " + Convert.ToString(reader["name_sufix"]);
                         else
-                            par = "";
-                        string text_l = StringUtils.ReplaceSymbols(Convert.ToString(reader["name"])) + StringUtils.ReplaceSymbols(par);
-                        tradeNames.Add(new MedsListItem(Convert.ToInt32(reader["_id"]), text_l, MedItemType, Convert.ToInt32(reader["subst_idx"])));
+                            suffix = "";
+                        string name = StringUtils.ReplaceSymbols(Convert.ToString(reader["name"])) + StringUtils.ReplaceSymbols(suffix);
+                        tradeNames.Add(new MedsListItem(Convert.ToInt32(reader["_id"]), name, MedItemType, Convert.ToInt32(reader["subst_idx"])));
 
                     }
 
@@ -532,7 +532,7 @@ namespace torteNia.DAL.Managers
             {
 
                 string text = "";
-                string par2 = "";
+                string nameIn = "";
                 MedsItemType type = MedsItemType.SUBST;
 
 
@@ -556,13 +556,13 @@ namespace torteNia.DAL.Managers
                         }
                         if (reader["name_in"] != DBNull.Value)
                         {
-                            par2 = Convert.ToString(reader["name_in"]);
+                            nameIn = Convert.ToString(reader["name_in"]);
                             type = MedsItemType.SUBST;
 
                             if (text.Contains(" + "))
                                 type = MedsItemType.SUBSTDEPENDS;
-                            if (par2 != text)
-                                mSubsts.Add(new MedsListItem(Convert.ToInt32(reader["_id"]), StringUtils.ReplaceSymbols(par2), type, Convert.ToInt32(reader["_id"])));
+                            if (nameIn != text)
+                                mSubsts.Add(new MedsListItem(Convert.ToInt32(reader["_id"]), StringUtils.ReplaceSymbols(nameIn), type, Convert.ToInt32(reader["_id"])));
                         }
 
                     }
