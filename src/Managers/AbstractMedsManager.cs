@@ -813,7 +813,7 @@ namespace torteNia.DAL.Managers
                     string name = "";
                     string pakstr = "";
                     string form = "";
-                    string price2;
+                    string retailPrice;
                     string rpstr = "";
                     string warn_id = "";
                     int LZ_val = -1;
@@ -823,16 +823,16 @@ namespace torteNia.DAL.Managers
                     string substName = String.Empty;
                     int refundRate = 0;
                     int firmId = 0;
-                    string rklist6 = "";
+                    string refundDesc = "";
                     string rklistbaza = "";
                     string rklistR = "";
                     string rklistBN = "";
                     string rklist50 = "";
                     string rklistS = "";
 
-                    string price2str = "";
-                    string price5str = "";
-                    string price6str = "";
+                    string priceBstr = "";
+                    string priceRstr = "";
+                    string refPriceStr = "";
                     string priceBNstr = "";
                     string price50str = "";
                     string priceSstr = "";
@@ -891,9 +891,9 @@ namespace torteNia.DAL.Managers
                             {
                                 if (curItem != null)
                                 {
-                                    curItem.BPrice = price2str;
+                                    curItem.BPrice = priceBstr;
                                     curItem.BPriceDesc = rklistbaza;
-                                    curItem.RPrice = price5str;
+                                    curItem.RPrice = priceRstr;
                                     curItem.RPriceDesc = rklistR;
                                     curItem.ThirdPrice = priceBNstr;
                                     curItem.ThirdPriceDesc = rklistBN;
@@ -903,18 +903,18 @@ namespace torteNia.DAL.Managers
                                     curItem.SPriceDesc = rklistS;
                                     priceSstr = "";
                                     rklistS = "";
-                                    rklist6 = "";
+                                    refundDesc = "";
                                     price50str = "";
                                     priceBNstr = "";
-                                    price5str = "";
-                                    price2str = "";
+                                    priceRstr = "";
+                                    priceBstr = "";
                                     rklist50 = "";
                                     rklistBN = "";
                                     rklistR = "";
                                     rklistbaza = "";
                                     tag_price = 10000;
                                     refundRate = 0;
-                                    price6str = "";
+                                    refPriceStr = "";
                                 }
 
                                 name = Convert.ToString(reader["NAME"]);
@@ -937,15 +937,15 @@ namespace torteNia.DAL.Managers
 
                                 form.TrimEnd();
 
-                                string tmpdose = Convert.ToString(reader["DOSE"]);
-                                tmpdose.TrimEnd();
+                                string dose = Convert.ToString(reader["DOSE"]);
+                                dose.TrimEnd();
 
-                                if (!string.IsNullOrWhiteSpace(tmpdose) && substName.Contains("+"))
+                                if (!string.IsNullOrWhiteSpace(dose) && substName.Contains("+"))
                                 {
-                                    string tmpcont = Convert.ToString(reader["CONTENTS"]);
+                                    string contents = Convert.ToString(reader["CONTENTS"]);
 
-                                    if (!string.IsNullOrWhiteSpace(tmpcont))
-                                        tmpdose = tmpcont;
+                                    if (!string.IsNullOrWhiteSpace(contents))
+                                        dose = contents;
                                 }
                                 //dawka
 
@@ -954,12 +954,12 @@ namespace torteNia.DAL.Managers
                                 firmId = Convert.ToInt32(reader["FIRM_IDX"]);
 
 
-                                price2 = "";
+                                retailPrice = "";
 
                                 if (reader["RETAILPRICE"] != DBNull.Value)
                                 {
                                     tag_price = Math.Round(Convert.ToDouble(reader["RETAILPRICE"]), 2);
-                                    price2 = tag_price.ToString("0.00");
+                                    retailPrice = tag_price.ToString("0.00");
                                 }
 
 
@@ -1031,7 +1031,7 @@ namespace torteNia.DAL.Managers
 
                                 name = StringUtils.ReplaceSymbols(name);
                                 form = StringUtils.ReplaceSymbols(form);
-                                tmpdose = StringUtils.ReplaceSymbols(tmpdose);
+                                dose = StringUtils.ReplaceSymbols(dose);
                                 pakstr = StringUtils.ReplaceSymbols(pakstr);
 
                                 curItem = new MedGridItem()
@@ -1040,8 +1040,8 @@ namespace torteNia.DAL.Managers
                                                 Name = name,
                                                 Form = form,
                                                 Pack = pakstr,
-                                                Dose = tmpdose,
-                                                Price = price2,
+                                                Dose = dose,
+                                                Price = retailPrice,
                                                 ABN = ABN_id,
                                                 Rp = rpstr,
                                                 LZ = LZ_val,
@@ -1057,7 +1057,7 @@ namespace torteNia.DAL.Managers
 
                             if (curItem != null) //w sumie nie do końca sprawdzić potrzeba ze względu na powyższe
                             {
-                                rklist6 = "";
+                                refundDesc = "";
 
 
                                 if (reader["ref_price"] != DBNull.Value)
@@ -1065,7 +1065,7 @@ namespace torteNia.DAL.Managers
                                     if (reader["dis_name"] != DBNull.Value)
                                     {
                                         double refPrice = Math.Round(Convert.ToDouble(reader["ref_price"]), 2);
-                                        price6str = refPrice.ToString("0.00");
+                                        refPriceStr = refPrice.ToString("0.00");
 
                                         if(refPrice <curItem.MinPrice)
                                             curItem.MinPrice = refPrice;
@@ -1076,14 +1076,14 @@ namespace torteNia.DAL.Managers
                                         {
                                             uwaga = true;
                                         }
-                                        if (uwaga) price6str += " #";
+                                        if (uwaga) refPriceStr += " #";
 
-                                        price6str += "*";
+                                        refPriceStr += "*";
 
                                         refundRate = Convert.ToInt32(reader["refund_kind"]);
 
 
-                                        string tmpstr2 = "";
+                                        string refundKindName = "";
                                         string dname = "";
 
                                         if (reader["dis_name"] != DBNull.Value)
@@ -1091,12 +1091,12 @@ namespace torteNia.DAL.Managers
                                             dname = Convert.ToString(reader["dis_name"]);
                                         }
 
-                                        tmpstr2 = refundKindNames[refundRate].NameShort + " - ";
-                                        tmpstr2 += refundKindNames[refundRate].Name;
+                                        refundKindName = refundKindNames[refundRate].NameShort + " - ";
+                                        refundKindName += refundKindNames[refundRate].Name;
 
 
 
-                                        rklist6 += price6str + " zł | " + tmpstr2 + "\r\n";
+                                        refundDesc += refPriceStr + " zł | " + refundKindName + "\r\n";
 
                                         int kind = 0;
                                         if (reader["indications_type"] != DBNull.Value)
@@ -1104,75 +1104,75 @@ namespace torteNia.DAL.Managers
                                             kind = Convert.ToInt32(reader["indications_type"]);
                                         }
                                         if (kind == 2)
-                                            rklist6 += "* " + dname;
+                                            refundDesc += "* " + dname;
                                         else
-                                            rklist6 += "* we wskazaniach: " + dname;
+                                            refundDesc += "* we wskazaniach: " + dname;
 
 
                                     }
                                     if (reader["dis_name"] == DBNull.Value)
                                     {
-                                        double tmpdble = Math.Round(Convert.ToDouble(reader["ref_price"]), 2);
+                                        double refPrice = Math.Round(Convert.ToDouble(reader["ref_price"]), 2);
 
-                                        if (tmpdble < curItem.MinPrice)
-                                            curItem.MinPrice = tmpdble;
+                                        if (refPrice < curItem.MinPrice)
+                                            curItem.MinPrice = refPrice;
 
-                                        price6str = tmpdble.ToString("0.00");
+                                        refPriceStr = refPrice.ToString("0.00");
 
                                         bool uwaga = false;
                                         if (reader["decree_idx"] != DBNull.Value && Convert.ToInt32(reader["decree_idx"]) == 22)
                                         {
                                             uwaga = true;
                                         }
-                                        if (uwaga) price6str += " #";
+                                        if (uwaga) refPriceStr += " #";
 
                                         refundRate = Convert.ToInt32(reader["refund_kind"]);
 
 
-                                        string tmpstr2 = "";
-                                        tmpstr2 = refundKindNames[refundRate].NameShort + " - ";
-                                        tmpstr2 += refundKindNames[refundRate].Name;
+                                        string refundKindName = "";
+                                        refundKindName = refundKindNames[refundRate].NameShort + " - ";
+                                        refundKindName += refundKindNames[refundRate].Name;
 
-                                        rklist6 += price6str + " zł | " + tmpstr2 + "\r\nwe wszystkich zarejestrowanych wskazaniach na dzień wydania decyzji";
+                                        refundDesc += refPriceStr + " zł | " + refundKindName + "\r\nwe wszystkich zarejestrowanych wskazaniach na dzień wydania decyzji";
                                     }
 
                                     switch (refundRate)
                                     {
 
                                         case 0:
-                                            price2str = price6str;
+                                            priceBstr = refPriceStr;
 
                                             if (rklistbaza.Length > 0)
                                                 rklistbaza += "\r\n\r\n";
-                                            rklistbaza += rklist6;
+                                            rklistbaza += refundDesc;
                                             break;
                                         case 1:
-                                            price5str = price6str;
+                                            priceRstr = refPriceStr;
 
                                             if (rklistR.Length > 0)
                                                 rklistR += "\r\n\r\n";
-                                            rklistR += rklist6;
+                                            rklistR += refundDesc;
                                             break;
                                         case 2:
-                                            priceBNstr = price6str;
+                                            priceBNstr = refPriceStr;
 
                                             if (rklistBN.Length > 0)
                                                 rklistBN += "\r\n\r\n";
-                                            rklistBN += rklist6;
+                                            rklistBN += refundDesc;
                                             break;
                                         case 3:
-                                            price50str = price6str;
+                                            price50str = refPriceStr;
 
                                             if (rklist50.Length > 0)
                                                 rklist50 += "\r\n\r\n";
-                                            rklist50 += rklist6;
+                                            rklist50 += refundDesc;
                                             break;
                                         case 4:
-                                            priceSstr = price6str;
+                                            priceSstr = refPriceStr;
 
                                             if (rklistS.Length > 0)
                                                 rklistS += "\r\n\r\n";
-                                            rklistS += rklist6;
+                                            rklistS += refundDesc;
                                             break;
 
                                     }
@@ -1185,9 +1185,9 @@ namespace torteNia.DAL.Managers
                         //last
                         if (curItem != null)
                         {
-                            curItem.BPrice = price2str;
+                            curItem.BPrice = priceBstr;
                             curItem.BPriceDesc = rklistbaza;
-                            curItem.RPrice = price5str;
+                            curItem.RPrice = priceRstr;
                             curItem.RPriceDesc = rklistR;
                             curItem.ThirdPrice = priceBNstr;
                             curItem.ThirdPriceDesc = rklistBN;
