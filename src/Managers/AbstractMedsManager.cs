@@ -1597,10 +1597,10 @@ namespace torteNia.DAL.Managers
 				and ff._id=firm_idx and items._id=" + id;
 
 
-                string moreInfo = "";
+                string nameLa = "";
                 string formStr = "";
                 string pakstr = "";
-                string price2 = "";
+                string retailPrice = "";
                 string LZ_val = "";
                 string cName = "";
                 string firmsName = "";
@@ -1624,20 +1624,20 @@ namespace torteNia.DAL.Managers
                         formStr.TrimEnd();
                         nameIn = Convert.ToString(reader["NAME_IN"]);
                         nameIn.TrimEnd();
-                        moreInfo = Convert.ToString(reader["NAME_LA"]);
-                        moreInfo.TrimEnd();
+                        nameLa = Convert.ToString(reader["NAME_LA"]);
+                        nameLa.TrimEnd();
                         resdose = Convert.ToString(reader["DOSE"]);
                         resdose.TrimEnd();
                         cName = (reader["CONTENT"] != DBNull.Value) ? Convert.ToString(reader["CONTENT"]) : "";
                         pakstr = Convert.ToString(reader["PACK"]);
                         pakstr.TrimEnd();
                         firmsName = (reader["FIRM_NAME"] != DBNull.Value) ? Convert.ToString(reader["FIRM_NAME"]) : "";
-                        price2 = "";
+                        retailPrice = "";
 
                         if (reader["RETAILPRICE"] != DBNull.Value)
                         {
-                            price2 = Math.Round(Convert.ToDouble(reader["RETAILPRICE"]), 2).ToString("0.##");
-                            price2.Replace(".", ",");
+                            retailPrice = Math.Round(Convert.ToDouble(reader["RETAILPRICE"]), 2).ToString("0.##");
+                            retailPrice.Replace(".", ",");
                         }
 
 
@@ -1717,9 +1717,9 @@ namespace torteNia.DAL.Managers
 
                         if (!string.IsNullOrEmpty(substName))
                             result.Append(@"<tr><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;font-size:10pt; text-align:right;width: 150px;"" valign=""top"">polska:</td><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;""  valign=""top"">" + substName + "</td></tr>");
-                        if (!string.IsNullOrEmpty(moreInfo))
+                        if (!string.IsNullOrEmpty(nameLa))
                         {
-                            result.Append(@"<tr><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;font-size:10pt; text-align:right;width: 150px;"" valign=""top"">łacińska:</td><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;""  valign=""top"">" + moreInfo + "</td></tr>");
+                            result.Append(@"<tr><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;font-size:10pt; text-align:right;width: 150px;"" valign=""top"">łacińska:</td><td style=""border-bottom: 0px solid #ccc;padding: 6px;font-size:10pt;""  valign=""top"">" + nameLa + "</td></tr>");
                         }
                         if (formStr.Length > 0)
                         {
@@ -1751,9 +1751,9 @@ namespace torteNia.DAL.Managers
 
 
 
-                        if (price2.Length > 0)
+                        if (retailPrice.Length > 0)
                         {
-                            result.Append(@"<tr><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;font-size:10pt; text-align:right;width: 150px;"" valign=""top"">cena 100%</td><td style=""border-bottom: 1px solid #ccc;padding: 6px;"" valign=""top""><b>" + price2 + " zł </b></td></tr>");
+                            result.Append(@"<tr><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;font-size:10pt; text-align:right;width: 150px;"" valign=""top"">cena 100%</td><td style=""border-bottom: 1px solid #ccc;padding: 6px;"" valign=""top""><b>" + retailPrice + " zł </b></td></tr>");
                         }
 
                         //end of paczka
@@ -1763,10 +1763,10 @@ namespace torteNia.DAL.Managers
 
 
                 //refund
-                string price5 = "";
-                string price6 = "";
-                string desc6 = "";
-                string desc6n = "";
+                string refPrice = "";
+                string diseaseRefPrice = "";
+                string diseaseDesc = "";
+                string indicationText = "";
                 command.CommandText = "select r.ref_price, r.refund_kind, rfn.shortname, rfn.name as ref_name,r.decree_idx from refunds r JOIN refund_kind_names rfn on r.refund_kind = rfn._id where r.item_idx= " + id + @" and r.disease_idx is null and r.ref_price is not null";
 
                 using (var reader = command.ExecuteReader())
@@ -1779,15 +1779,15 @@ namespace torteNia.DAL.Managers
                         {
                             string resstr = "";
 
-                            price5 = Math.Round(Convert.ToDouble(reader["ref_price"]), 2).ToString("0.00");
-                            price5 += " zł";
+                            refPrice = Math.Round(Convert.ToDouble(reader["ref_price"]), 2).ToString("0.00");
+                            refPrice += " zł";
 
                             if (reader["decree_idx"] != DBNull.Value && Convert.ToInt32(reader["decree_idx"]) == 22)
                             {
-                                price5 += ("<sup>#</sup>");
+                                refPrice += ("<sup>#</sup>");
                                 hasUwaga = true;
                             }
-                            price5 += " ";
+                            refPrice += " ";
 
 
                             if (reader["shortname"] != DBNull.Value)
@@ -1795,7 +1795,7 @@ namespace torteNia.DAL.Managers
                                 resstr = "odpłatność " + Convert.ToString(reader["shortname"]) + (Convert.ToString(reader["shortname"]) != "S" ? " <br>(do wysokości limitu)" : "");
                             }
 
-                            result.Append(@"<tr><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;text-align:right;width: 150px;"" valign=""top"">" + resstr + @"</td><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;"" valign=""top""><b>" + price5 + @"</b> - we wszystkich zarejestrowanych wskazaniach na dzień wydania decyzji</td></tr>");
+                            result.Append(@"<tr><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;text-align:right;width: 150px;"" valign=""top"">" + resstr + @"</td><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;"" valign=""top""><b>" + refPrice + @"</b> - we wszystkich zarejestrowanych wskazaniach na dzień wydania decyzji</td></tr>");
 
                         }
 
@@ -1804,9 +1804,9 @@ namespace torteNia.DAL.Managers
 
                 }
 
-                price6 = "";
-                desc6n = "";
-                desc6 = "";
+                diseaseRefPrice = "";
+                indicationText = "";
+                diseaseDesc = "";
 
                 command.CommandText = "select r.ref_price, d.name, r.refund_kind, rfn.shortname, rfn.name as ref_name, r.decree_idx, d.indications_type from refunds r LEFT OUTER JOIN diseases d ON r.disease_idx=d._id JOIN refund_kind_names rfn on r.refund_kind = rfn._id where r.item_idx= " + id + " and r.disease_idx is not null order by r.refund_kind desc";
                 using (var reader = command.ExecuteReader())
@@ -1814,18 +1814,18 @@ namespace torteNia.DAL.Managers
                     while (reader.Read())
                     {
                         string resstr = "";
-                        desc6 = "";
-                        desc6n = "";
-                        price6 = "";
+                        diseaseDesc = "";
+                        indicationText = "";
+                        diseaseRefPrice = "";
                         if (reader["ref_price"] != DBNull.Value)
                         {
-                            price6 = Math.Round(Convert.ToDouble(reader["ref_price"]), 2).ToString("0.00");
-                            price6 = price6.Replace(".", ",");
-                            price6 += " zł";
+                            diseaseRefPrice = Math.Round(Convert.ToDouble(reader["ref_price"]), 2).ToString("0.00");
+                            diseaseRefPrice = diseaseRefPrice.Replace(".", ",");
+                            diseaseRefPrice += " zł";
 
                             if (reader["decree_idx"] != DBNull.Value && Convert.ToInt32(reader["decree_idx"]) == 22)
                             {
-                                price6 += ("<sup>#</sup>");
+                                diseaseRefPrice += ("<sup>#</sup>");
                                 hasUwaga = true;
                             }
 
@@ -1833,16 +1833,16 @@ namespace torteNia.DAL.Managers
                             {
                                 if (Convert.ToInt32(reader["indications_type"]) != 2)
                                 {
-                                    desc6n += " - we wskazaniach: ";
+                                    indicationText += " - we wskazaniach: ";
                                 }
                                 else
                                 {
-                                    desc6n += " - ";
+                                    indicationText += " - ";
                                 }
                             }
                             if (reader["name"] != DBNull.Value)
                             {
-                                desc6n += Convert.ToString(reader["name"]);
+                                indicationText += Convert.ToString(reader["name"]);
                             }
                             if (reader["shortname"] != DBNull.Value)
                             {
@@ -1850,13 +1850,13 @@ namespace torteNia.DAL.Managers
                             }
 
 
-                            desc6 = desc6 + "<b>" + price6 + "</b>" + desc6n;
+                            diseaseDesc = diseaseDesc + "<b>" + diseaseRefPrice + "</b>" + indicationText;
 
-                            if (desc6.Length > 0)
+                            if (diseaseDesc.Length > 0)
                             {
                                 result.Append(@"<tr><td style=""border-bottom: 1px solid #ccc;padding: 6px;font-size:10pt;color: #4C4C4C;text-align:right;width: 150px;"" valign=""top"">" + resstr + @"</td><td style=""border-bottom: 1px solid #ccc;padding: 6px;"" valign=""top"">");
 
-                                result.Append(desc6);
+                                result.Append(diseaseDesc);
                                 result.Append("</td></tr>");
                             }
                         }
