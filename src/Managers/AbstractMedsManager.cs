@@ -1288,8 +1288,7 @@ namespace torteNia.DAL.Managers
                             sai.NameIn = reader["name_in"] != DBNull.Value ? Convert.ToString(reader["name_in"]) : "";
                             sai.NameLa = reader["name_la"] != DBNull.Value ? Convert.ToString(reader["name_la"]) : "";
                             sai.HasSubstDescription = reader["desc_idx"] != DBNull.Value;
-                            int tmpint = Convert.ToInt32(reader["psycho"]);
-                            sai.IsPsycho = tmpint == 1 ? true : false;
+                            sai.IsPsycho = Convert.ToInt32(reader["psycho"]) == 1 ? true : false;
 
                         }
 

@@ -251,8 +251,7 @@ namespace torteNia.DAL.Managers
 			string text = row[3];
 
 			if(id > 0 || substId > 0) {
-				MedsListItem item = new MedsListItem(id,text,type,substId);
-				return item;
+				return new MedsListItem(id,text,type,substId);
 			}
 			return null;
 		}
