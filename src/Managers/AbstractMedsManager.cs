@@ -1537,10 +1537,10 @@ namespace torteNia.DAL.Managers
                     int descId = -1;
                     while (reader.Read())
                     {
-                        int descId2 = Convert.ToInt32(reader[0]);
-                        if(descId != descId2)
+                        int rowDescId = Convert.ToInt32(reader[0]);
+                        if(descId != rowDescId)
                         {
-                            descId = descId2;
+                            descId = rowDescId;
                         //czasem ten sam descId jest dodawany z różnymi nazwami (dless i dless mimo że ten sam desc) - w wyniku tego sortowanie...i są oba opisy
                             if (!results.ContainsKey(descId))
                                 results.Add(descId, new Subst() { DescID = descId, NamePl = Convert.ToString(reader[1]) + " " + Convert.ToString(reader[2]), NameIn = "" });
@@ -2294,13 +2294,13 @@ namespace torteNia.DAL.Managers
                 }
                 else if (type == MedsListType.ATC)
                 {
-                    string typestr;
+                    string atcCode;
                     if (item.Text.Contains(" -"))
-                        typestr = item.Text.Substring(0, item.Text.IndexOf(" -"));
+                        atcCode = item.Text.Substring(0, item.Text.IndexOf(" -"));
                     else
-                        typestr = item.Text;
+                        atcCode = item.Text;
 
-                    filter = "i._id IN (select ia.item_idx from items_atc ia where ia.atc_idx" + (typestr.Length < 2 || typestr.Length == 5 ? " = '" + typestr.Replace("'", "''") + "'" : " like '" + typestr.Replace("'", "''") + "%'") + ")";
+                    filter = "i._id IN (select ia.item_idx from items_atc ia where ia.atc_idx" + (atcCode.Length < 2 || atcCode.Length == 5 ? " = '" + atcCode.Replace("'", "''") + "'" : " like '" + atcCode.Replace("'", "''") + "%'") + ")";
                 }
             }
             if (string.IsNullOrEmpty(filter))
