@@ -1996,7 +1996,7 @@ namespace torteNia.DAL.Managers
                 string przyg = "";
 
                 string CSS = "color: rgb(64,64,64);line-height: 1.3em; margin-bottom: 0.4em;border-bottom: 1px solid rgb(204,204,204);";
-                string CSSBold = "line-height: 1.3em; margin-bottom: 0.4em;margin-top: 0em;text-align: justify;";
+                string CSSText = "line-height: 1.3em; margin-bottom: 0.4em;margin-top: 0em;text-align: justify;";
 
                 using (var command = conn.CreateCommand())
                 {
@@ -2088,23 +2088,23 @@ namespace torteNia.DAL.Managers
 
                 if (str.Length > 0)
                 {
-                    result.Append("<p style=\"" + CSSBold + "\">" + str + "</p>");
+                    result.Append("<p style=\"" + CSSText + "\">" + str + "</p>");
                 }
 
                 if (isShortDescription)
                 {
                     if (przyg.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Działanie</b></p><p style=\"" + CSSBold + "\">" + przyg + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Działanie</b></p><p style=\"" + CSSText + "\">" + przyg + "</p>");
                     }
                     if (dzial.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania</b>/Dawkowanie</p><p style=\"" + CSSBold + "\">" + dzial.Replace("<B>PW.</B>", "</p><p style=\"" + CSS + "\"><b>Przeciwwskazania</b></p><p style=\"" + CSSBold + "\">").Replace("#", "---------------------------") + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania</b>/Dawkowanie</p><p style=\"" + CSSText + "\">" + dzial.Replace("<B>PW.</B>", "</p><p style=\"" + CSS + "\"><b>Przeciwwskazania</b></p><p style=\"" + CSSText + "\">").Replace("#", "---------------------------") + "</p>");
                     }
 
                     if (wskaz.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania z ChPL</b></p><p style=\"" + CSSBold + "\">" + wskaz + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania z ChPL</b></p><p style=\"" + CSSText + "\">" + wskaz + "</p>");
                     }
                 }
                 else if (isItemDetail)
@@ -2153,41 +2153,41 @@ namespace torteNia.DAL.Managers
                 {
                     if (dzial.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Działanie </b></p><p style=\"" + CSSBold + "\">" + dzial + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Działanie </b></p><p style=\"" + CSSText + "\">" + dzial + "</p>");
                     }
                     if (wskaz.Length > 0)
                     {
                        
-                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania </b></p><p style=\"" + CSSBold + "\">" + wskaz + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Wskazania </b></p><p style=\"" + CSSText + "\">" + wskaz + "</p>");
                     }
                     if (przeciw.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Przeciwwskazania </b></p><p style=\"" + CSSBold + "\">" + przeciw + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Przeciwwskazania </b></p><p style=\"" + CSSText + "\">" + przeciw + "</p>");
                     }
 
                     if (inter.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Interakcje </b></p><p style=\"" + CSSBold + "\">" + inter + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Interakcje </b></p><p style=\"" + CSSText + "\">" + inter + "</p>");
                     }
                     if (dziania.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Działania niepożądane </b></p><p style=\"" + CSSBold + "\">" + dziania + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Działania niepożądane </b></p><p style=\"" + CSSText + "\">" + dziania + "</p>");
                     }
                     if (ciaz.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Ciąża i laktacja </b></p><p style=\"" + CSSBold + "\">" + ciaz + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Ciąża i laktacja </b></p><p style=\"" + CSSText + "\">" + ciaz + "</p>");
                     }
                     if (dawki.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Dawkowanie </b></p><p style=\"" + CSSBold + "\">" + dawki + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Dawkowanie </b></p><p style=\"" + CSSText + "\">" + dawki + "</p>");
                     }
                     if (uwagi.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Uwagi </b></p><p style=\"" + CSSBold + "\">" + uwagi + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Uwagi </b></p><p style=\"" + CSSText + "\">" + uwagi + "</p>");
                     }
                     if (uwagi2.Length > 0)
                     {
-                        result.Append("<p style=\"" + CSS + "\"><b>Przygotowanie </b></p><p style=\"" + CSSBold + "\">" + uwagi2 + "</p>");
+                        result.Append("<p style=\"" + CSS + "\"><b>Przygotowanie </b></p><p style=\"" + CSSText + "\">" + uwagi2 + "</p>");
                     }
                 }
 
