@@ -1923,14 +1923,14 @@ namespace torteNia.DAL.Managers
             return "";
         }
 
-        public bool SubstHasDescription(MedsListItem id)
+        public bool SubstHasDescription(MedsListItem item)
         {
             CheckConnection(conn);
 
             using (var command = conn.CreateCommand())
             {
 
-                command.CommandText = "select desc_idx from substs where _id = " + id.SubstId;
+                command.CommandText = "select desc_idx from substs where _id = " + item.SubstId;
 
                 using (var reader = command.ExecuteReader())
                 {

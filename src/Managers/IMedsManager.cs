@@ -23,7 +23,7 @@ namespace torteNia.DAL.Managers {
         string GetItemDescription(int id, string pl, int shortDescIdx, bool vertical);
         TreeNode GetAtcTree();
         string GetItemShortDescription(int itemShortDescId, string name);
-        bool SubstHasDescription(MedsListItem id);
+        bool SubstHasDescription(MedsListItem item);
         string GetRPDescription(string value);
         DateTime GetLastUpdate();
         Int64 GetLastTimestamp();
