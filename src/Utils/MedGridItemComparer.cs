@@ -17,19 +17,19 @@ namespace torteNia.Utils
             switch (_comparisonType)
             {
                 case 1:
-                    return CompareType1(x, y);
+                    return CompareByName(x, y);
                 case 2:
-                    return CompareType2(x, y);
+                    return CompareByForm(x, y);
                 case 3:
-                    return CompareType3(x, y);
+                    return CompareByDose(x, y);
                 case 4:
-                    return CompareType4(x, y);
+                    return CompareByPrice(x, y);
                 default:
                     return 0;
             }
         }
 
-        private int CompareType1(MedGridItem lhs, MedGridItem rhs)
+        private int CompareByName(MedGridItem lhs, MedGridItem rhs)
         {
             if (lhs.Equals(rhs)) return 0;
 
@@ -43,7 +43,7 @@ namespace torteNia.Utils
             return res;
         }
 
-        private int CompareType2(MedGridItem lhs, MedGridItem rhs)
+        private int CompareByForm(MedGridItem lhs, MedGridItem rhs)
         {
             int res = 0;
             if (lhs.Equals(rhs)) return 0;
@@ -56,7 +56,7 @@ namespace torteNia.Utils
             return res;
         }
 
-        private int CompareType3(MedGridItem lhs, MedGridItem rhs)
+        private int CompareByDose(MedGridItem lhs, MedGridItem rhs)
         {
             if (lhs.Equals(rhs)) return 0;
 
@@ -69,7 +69,7 @@ namespace torteNia.Utils
             
         }
 
-        private int CompareType4(MedGridItem lhs, MedGridItem rhs)
+        private int CompareByPrice(MedGridItem lhs, MedGridItem rhs)
         {
             if (lhs.Equals(rhs)) return 0;
 
