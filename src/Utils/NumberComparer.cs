@@ -15,7 +15,7 @@ namespace torteNia.Utils
                 string compareX = x;
 
                 int compareResult = 0;
-                bool intParsed = false;
+                bool bothParsed = false;
                 float fltY;
                 float fltX;
 
@@ -32,9 +32,9 @@ namespace torteNia.Utils
                 fltY = 0;
                 fltX = 0;
 
-                intParsed = (float.TryParse(compareY, out fltY) && float.TryParse(compareX, out fltX));
+                bothParsed = (float.TryParse(compareY, out fltY) && float.TryParse(compareX, out fltX));
 
-                if (intParsed)
+                if (bothParsed)
                 {
                     compareResult = fltX.CompareTo(fltY);
                 }
