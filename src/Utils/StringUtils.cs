@@ -32,11 +32,11 @@ namespace torteNia.Utils
                 return text;
             }
 
-            Regex reg2 = new Regex("<style.*</style>");
-            string tmp = reg2.Replace(text, "");
+            Regex styleReg = new Regex("<style.*</style>");
+            string withoutStyles = styleReg.Replace(text, "");
 
             Regex reg = new Regex("</?.*?>");
-            return reg.Replace(tmp, "");
+            return reg.Replace(withoutStyles, "");
         }
 
         public static string GetString(string str, int maxLength)
