@@ -69,23 +69,23 @@ namespace torteNia.Utils
 
         public static string EntitiesTextEvaluator(Match m)
         {
-            string s1 = m.Groups[1].Value;
+            string entityName = m.Groups[1].Value;
 
             char charCode = ' ';
-            if (!_entitiesDictionary.TryGetValue(s1, out charCode))
+            if (!_entitiesDictionary.TryGetValue(entityName, out charCode))
             {
                 charCode = ' ';
             }
 
-            return char.ConvertFromUtf32((int)charCode);
+            return char.ConvertFromUtf32(charCode);
         }
 
         public static string EntitiesCodeEvaluator(Match m)
         {
-            string s1 = m.Groups[1].Value;
+            string number = m.Groups[1].Value;
 
             int charCode = 32;
-            if (!int.TryParse(s1, out charCode))
+            if (!int.TryParse(number, out charCode))
             {
                 charCode = 32;
             }
