@@ -57,17 +57,17 @@ namespace torteNia.Utils
 
                 if (ex != null)
                 {
-                    XmlElement el2 = xmlDoc.CreateElement("exMessage");
-                    el2.InnerText = ex.Message;
-                    el.AppendChild(el2);
+                    XmlElement elMessage = xmlDoc.CreateElement("exMessage");
+                    elMessage.InnerText = ex.Message;
+                    el.AppendChild(elMessage);
 
-                    XmlElement el3 = xmlDoc.CreateElement("exStack");
-                    el3.InnerText = ex.StackTrace;
-                    el.AppendChild(el3);
+                    XmlElement elStack = xmlDoc.CreateElement("exStack");
+                    elStack.InnerText = ex.StackTrace;
+                    el.AppendChild(elStack);
                 }
-                XmlElement el4 = xmlDoc.CreateElement("exInfo");
-                el4.InnerText = info;
-                el.AppendChild(el4);
+                XmlElement elInfo = xmlDoc.CreateElement("exInfo");
+                elInfo.InnerText = info;
+                el.AppendChild(elInfo);
 
 
                 xmlRoot.AppendChild(el);
