@@ -39,8 +39,7 @@ namespace torteNia.Utils
                 {
                     xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
-                    string fileContent = File.ReadAllText(_filePath);
-                    xmlDoc.LoadXml(fileContent);
+                    xmlDoc.LoadXml(File.ReadAllText(_filePath));
                     xmlRoot = xmlDoc.DocumentElement;
                 }
 
@@ -72,9 +71,7 @@ namespace torteNia.Utils
 
                 xmlRoot.AppendChild(el);
 
-                string errorsContent = xmlDoc.InnerXml;
-
-                File.WriteAllText(_filePath, errorsContent);
+                File.WriteAllText(_filePath, xmlDoc.InnerXml);
             }
             catch (Exception)
             {
@@ -93,8 +90,7 @@ namespace torteNia.Utils
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
 
-                string fileContent = File.ReadAllText(_filePath);
-                xmlDoc.LoadXml(fileContent);
+                xmlDoc.LoadXml(File.ReadAllText(_filePath));
 
                 return xmlDoc.DocumentElement.ChildNodes.Count;
             }

@@ -11,8 +11,7 @@ namespace torteNia.Utils
         {
             try
             {
-                MedGridItemComparer comparer = new MedGridItemComparer(Settings.Default.SortType);
-                list.Sort(comparer);
+                list.Sort(new MedGridItemComparer(Settings.Default.SortType));
             }
             catch (Exception ex)
             {

@@ -62,8 +62,7 @@ namespace torteNia.Utils
                 string stats = GetStats(null);
                 if (stats != null)
                 {
-                    string statsStringHex = AuthorisationManager.EncodeAsHex(Encoding.UTF8.GetBytes(stats));
-                    File.WriteAllText(_filePath, statsStringHex);
+                    File.WriteAllText(_filePath, AuthorisationManager.EncodeAsHex(Encoding.UTF8.GetBytes(stats)));
                 }
             }
             catch (Exception ex)
@@ -94,9 +93,7 @@ namespace torteNia.Utils
                 {
                     xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
-                    string fileContent = File.ReadAllText(_filePath);
-                    string fileContentString = Encoding.UTF8.GetString(AuthorisationManager.HexString2Bytes(fileContent));
-                    xmlDoc.LoadXml(fileContentString);
+                    xmlDoc.LoadXml(Encoding.UTF8.GetString(AuthorisationManager.HexString2Bytes(File.ReadAllText(_filePath))));
                     xmlRoot = xmlDoc.DocumentElement;
                 }
 
