@@ -93,7 +93,8 @@ namespace torteNia.Utils
                 {
                     xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
-                    xmlDoc.LoadXml(Encoding.UTF8.GetString(AuthorisationManager.HexString2Bytes(File.ReadAllText(_filePath))));
+                    string fileContentString = Encoding.UTF8.GetString(AuthorisationManager.HexString2Bytes(File.ReadAllText(_filePath)));
+                    xmlDoc.LoadXml(fileContentString);
                     xmlRoot = xmlDoc.DocumentElement;
                 }
 
