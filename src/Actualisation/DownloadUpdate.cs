@@ -67,12 +67,12 @@ namespace torteNia.Actualisation
                         }
                         if (retryNeeded && retryCount < 3)
                         {
-                            packet = prepareNextRetryReuqest(reqId);
+                            packet = prepareNextRetryRequest(reqId);
                             retryCount++;
                         }
                         else
                         {
-                            packet = prepareNextReuqest(reqId);
+                            packet = prepareNextRequest(reqId);
                             reqId++;
                         }
                     } while (postData(packet, url, reqId));
@@ -312,7 +312,7 @@ namespace torteNia.Actualisation
             return (command & AuthorisationTools.RES_CMD_CONTINUE) == AuthorisationTools.RES_CMD_CONTINUE;
 
         }
-        public byte[] prepareNextReuqest(int reqId)
+        public byte[] prepareNextRequest(int reqId)
         {
             using (var bs = new MemoryStream())
             using (var bw = new BinaryWriter(bs))
@@ -325,7 +325,7 @@ namespace torteNia.Actualisation
             }
         }
         
-        public byte[] prepareNextRetryReuqest(int reqId)
+        public byte[] prepareNextRetryRequest(int reqId)
         {
             using (var bs = new MemoryStream())
             using (var bw = new BinaryWriter(bs))

@@ -42,13 +42,13 @@ namespace torteNia.Utils
 		new EntityToCode("gamma", 'γ')
         };        
 
-        private static string entityTextRegExp = string.Format("&({0});", GetEntitiesAltarnativesRegex());
+        private static string entityTextRegExp = string.Format("&({0});", GetEntitiesAlternativesRegex());
 
         private static Regex regEntityText = new Regex(entityTextRegExp, RegexOptions.Singleline);        
 
         private static Regex regEntityCodes = new Regex("&#([0-9]+);", RegexOptions.Singleline);
 
-        private static string GetEntitiesAltarnativesRegex()
+        private static string GetEntitiesAlternativesRegex()
         {
             StringBuilder sb = new StringBuilder();
             
