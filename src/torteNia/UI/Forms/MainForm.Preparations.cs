@@ -58,7 +58,7 @@ namespace torteNia.UI.Forms
             }
         }
 
-        private void SortType1()
+        private void SortByName()
         {
             try
             {
@@ -82,11 +82,11 @@ namespace torteNia.UI.Forms
             }
             catch (Exception e)
             {
-                Logger.LogError(e, "SortType1");
+                Logger.LogError(e, "SortByName");
             }
         }
 
-        private void SortType2()
+        private void SortByForm()
         {
             try
             {
@@ -110,11 +110,11 @@ namespace torteNia.UI.Forms
             }
             catch (Exception e)
             {
-                Logger.LogError(e, "SortType2");
+                Logger.LogError(e, "SortByForm");
             }
         }
 
-        private void SortType3()
+        private void SortByDose()
         {
             try
             {
@@ -138,11 +138,11 @@ namespace torteNia.UI.Forms
             }
             catch (Exception e)
             {
-                Logger.LogError(e, "SortType3");
+                Logger.LogError(e, "SortByDose");
             }
         }
 
-        private void SortType4()
+        private void SortByPrice()
         {
             try
             {
@@ -166,7 +166,7 @@ namespace torteNia.UI.Forms
             }
             catch (Exception e)
             {
-                Logger.LogError(e, "SortType4");
+                Logger.LogError(e, "SortByPrice");
             }
         }
 

@@ -345,22 +345,22 @@ namespace torteNia.UI.Forms
 
         private void kryptonContextMenuItem1_Click(object sender, EventArgs e)
         {
-            SortType1();
+            SortByName();
         }
 
         private void kryptonContextMenuItem4_Click(object sender, EventArgs e)
         {
-            SortType4();
+            SortByPrice();
         }
 
         private void kryptonContextMenuItem3_Click(object sender, EventArgs e)
         {
-            SortType3();
+            SortByDose();
         }
 
         private void kryptonContextMenuItem2_Click(object sender, EventArgs e)
         {
-            SortType2();
+            SortByForm();
         }
 
         private void kryptonDataGridView1_SelectionChanged(object sender, EventArgs e)
