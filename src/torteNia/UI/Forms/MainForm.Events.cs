@@ -543,19 +543,19 @@ namespace torteNia.UI.Forms
                 Random rn = new Random();
                 if (count > 1)
                 {
-                    int old = number;
+                    int old = bannerIndex;
                     while (b)
                     {
                         int n = rn.Next(0, count);
-                        number = n;
+                        bannerIndex = n;
                         if (n != old)
                             b = false;
                     }
                 }
                 else
-                    number = 0;
-                StatsManager.UpdateStat(StatKind.Banner, new Dictionary<string, string>() { { "bannerId", bannersForRandom[number].Id.ToString()} });
-                bannerPB.Image = bannersForRandom[number].Image;
+                    bannerIndex = 0;
+                StatsManager.UpdateStat(StatKind.Banner, new Dictionary<string, string>() { { "bannerId", bannersForRandom[bannerIndex].Id.ToString()} });
+                bannerPB.Image = bannersForRandom[bannerIndex].Image;
                 if (!kryptonPanel4.Visible)
                     kryptonPanel4.Visible = true;
             }
@@ -585,21 +585,21 @@ namespace torteNia.UI.Forms
         {
             if (AppContext.IsDoctor)
             {
-                List<Banner> tmpBanners = BannersManager.Banners.FindAll(
-                        delegate(Banner newBanner) { return newBanner.SubstId.Contains(SubstId); }
+                List<Banner> matchingBanners = BannersManager.Banners.FindAll(
+                        delegate(Banner banner) { return banner.SubstId.Contains(SubstId); }
                     );
-                if (tmpBanners != null && tmpBanners.Count > 0)
+                if (matchingBanners != null && matchingBanners.Count > 0)
                 {
-                    List<Banner> tmpBanners2 = tmpBanners.FindAll(
-                        delegate(Banner newBanner) { return newBanner.DrugNames.Contains("|" + tradename + "|"); }
+                    List<Banner> tradenameBanners = matchingBanners.FindAll(
+                        delegate(Banner banner) { return banner.DrugNames.Contains("|" + tradename + "|"); }
                         );
-                    if (tmpBanners2 != null && tmpBanners2.Count > 0)
+                    if (tradenameBanners != null && tradenameBanners.Count > 0)
                     {
-                        tmpBanners = tmpBanners2;
+                        matchingBanners = tradenameBanners;
                     }
-                    if (tmpBanners.Count == 1)
+                    if (matchingBanners.Count == 1)
                     {
-                        Banner b = tmpBanners[0];
+                        Banner b = matchingBanners[0];
                         useRandom = false;
                         counter = 0;
                         StatsManager.UpdateStat(StatKind.Banner, new Dictionary<string, string>() { { "bannerId", b.Id.ToString() } });
@@ -610,20 +610,20 @@ namespace torteNia.UI.Forms
                     else
                     {
                         bool isChanged = false;
-                        if (tmpBanners.Count != bannersForRandom.Count)
+                        if (matchingBanners.Count != bannersForRandom.Count)
                             isChanged = true;
                         else
                         {
-                            for (int i = 0; i < tmpBanners.Count; i++)
+                            for (int i = 0; i < matchingBanners.Count; i++)
                             {
-                                if (!tmpBanners[i].Equals(bannersForRandom[i]))
+                                if (!matchingBanners[i].Equals(bannersForRandom[i]))
                                 {
                                     isChanged = true;
                                     break;
                                 }
                             }
                         }
-                        bannersForRandom = tmpBanners;
+                        bannersForRandom = matchingBanners;
                         useRandom = true;
                         if (isChanged)
                             SetRandomBanner();

@@ -777,7 +777,7 @@ namespace torteNia.UI.Forms
         }
         
 
-        private int number = 0;
+        private int bannerIndex = 0;
         private Timer timer;
         private int counter = 0;
     }
