@@ -89,8 +89,7 @@ namespace torteNia.UI.Forms
             string url = e.Url.ToString();
             if (url.StartsWith("http://meds.example/item="))
             {
-                int scrollTo = int.Parse(url.Replace("http://meds.example/item=", ""));
-                htmlSelectionChanged(scrollTo, false);
+                htmlSelectionChanged(int.Parse(url.Replace("http://meds.example/item=", "")), false);
                 e.Cancel = true;
             }
         }
@@ -679,8 +678,7 @@ namespace torteNia.UI.Forms
                         string d = (string)r.GetValue("DataDir");
                         if (d != null)
                         {
-                            string appPath = Path.Combine(d, "renneMex.exe");
-                            Process.Start(appPath);
+                            Process.Start(Path.Combine(d, "renneMex.exe"));
                         }
                     }
                     r.Close();

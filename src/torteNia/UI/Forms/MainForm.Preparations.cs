@@ -329,12 +329,12 @@ namespace torteNia.UI.Forms
 
         private void SaveSplittersPositions()
         {
-            Settings.Default.Splitter1DistanceH = (float)kryptonSplitContainer1.SplitterDistance / (float)kryptonSplitContainer1.Size.Height;
+            Settings.Default.Splitter1DistanceH = (float)kryptonSplitContainer1.SplitterDistance / kryptonSplitContainer1.Size.Height;
             if (!kryptonSplitContainer2.Panel2Collapsed)
                 if (kryptonSplitContainer2.Orientation == Orientation.Horizontal)
-                    Settings.Default.Splitter2DistanceH = (float)kryptonSplitContainer2.SplitterDistance / (float)kryptonSplitContainer2.Size.Height;
+                    Settings.Default.Splitter2DistanceH = (float)kryptonSplitContainer2.SplitterDistance / kryptonSplitContainer2.Size.Height;
                 else
-                    Settings.Default.Splitter2DistanceV = (float)kryptonSplitContainer2.SplitterDistance / (float)kryptonSplitContainer2.Size.Width;
+                    Settings.Default.Splitter2DistanceV = (float)kryptonSplitContainer2.SplitterDistance / kryptonSplitContainer2.Size.Width;
             Settings.Default.Save();
         }
 
