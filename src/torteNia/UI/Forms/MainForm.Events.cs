@@ -302,7 +302,7 @@ namespace torteNia.UI.Forms
                 checkForUpdate.CheckForUpdates();
                 if (!checkForUpdate._errorReturned)
                 {
-                    if (22002 < checkForUpdate.newestVersion)
+                    if (AuthorisationManager.CURRENT_VERSION_NO < checkForUpdate.newestVersion)
                     {
                         updateResult = SilentUpdateResult.AUTHORISATION_NEWVERSION;
                     }
