@@ -24,6 +24,8 @@ namespace torteNia.Tests
                 Assert.Equal(32, form.CurrentItem.ItemId);
                 Assert.Equal("background: #FFD86C;", list.Document.GetElementById("32_row").Style);
                 Assert.Equal("background: #fff;", list.Document.GetElementById("31_row").Style);
+                // each cell of the row holds its link: a link between the row and its cell leaves the table
+                Assert.StartsWith("<td><a href=\"http://meds.example/item=32\">", list.Document.GetElementById("32_row").InnerHtml);
             }
         }
     }

@@ -413,18 +413,18 @@ namespace torteNia.UI.Forms
                 sb.Append("<tr id=\"" + row.Id + "_row\">");
 
                 rowCounter++;
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td><p class=\"name_class\"" + (isNotAvail ? " style=\"color: blue\" " : "") + ">" + row.Name + "</p><p class=\"subst_class\">" + row.SubstName + "</p></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td>" + row.Form + "</td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td>" + row.Dose + "</td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td>" + row.Pack + "</td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\">" + row.Price + "</td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\"><span class=\"underline-tooltip\" title=\"" + row.HalfPriceDesc + "\">" + row.HalfPrice + "</span></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\"><span class=\"underline-tooltip\" title=\"" + row.ThirdPriceDesc + "\">" + row.ThirdPrice + "</span></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\"><span class=\"underline-tooltip\" title=\"" + row.RPriceDesc + "\">" + row.RPrice + "</span></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\"><span class=\"underline-tooltip\" title=\"" + row.BPriceDesc + "\">" + row.BPrice + "</span></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center; font-weight: bold;\"><span class=\"underline-tooltip\" title=\"" + row.SPriceDesc + "\">" + row.SPrice + "</span></td></a>");
-                sb.Append("<a href=\"http://meds.example/item=" + row.Id + "\"><td style=\"text-align: center;\"><p class=\"rp_class\"><span title=\"" + AppContext.GetMedsManager().GetRPDescription(row.Rp) + "\">" + row.Rp + "</span></p></td></a>");
-                sb.Append("</tr></a>");
+                sb.Append("<td><a href=\"http://meds.example/item=" + row.Id + "\"><p class=\"name_class\"" + (isNotAvail ? " style=\"color: blue\" " : "") + ">" + row.Name + "</p><p class=\"subst_class\">" + row.SubstName + "</p></a></td>");
+                sb.Append("<td><a href=\"http://meds.example/item=" + row.Id + "\">" + row.Form + "</a></td>");
+                sb.Append("<td><a href=\"http://meds.example/item=" + row.Id + "\">" + row.Dose + "</a></td>");
+                sb.Append("<td><a href=\"http://meds.example/item=" + row.Id + "\">" + row.Pack + "</a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\">" + row.Price + "</a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\"><span class=\"underline-tooltip\" title=\"" + row.HalfPriceDesc + "\">" + row.HalfPrice + "</span></a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\"><span class=\"underline-tooltip\" title=\"" + row.ThirdPriceDesc + "\">" + row.ThirdPrice + "</span></a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\"><span class=\"underline-tooltip\" title=\"" + row.RPriceDesc + "\">" + row.RPrice + "</span></a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\"><span class=\"underline-tooltip\" title=\"" + row.BPriceDesc + "\">" + row.BPrice + "</span></a></td>");
+                sb.Append("<td style=\"text-align: center; font-weight: bold;\"><a href=\"http://meds.example/item=" + row.Id + "\"><span class=\"underline-tooltip\" title=\"" + row.SPriceDesc + "\">" + row.SPrice + "</span></a></td>");
+                sb.Append("<td style=\"text-align: center;\"><a href=\"http://meds.example/item=" + row.Id + "\"><p class=\"rp_class\"><span title=\"" + AppContext.GetMedsManager().GetRPDescription(row.Rp) + "\">" + row.Rp + "</span></p></a></td>");
+                sb.Append("</tr>");
             }
 
             //show data
