@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using ComponentFactory.Krypton.Toolkit;
@@ -16,6 +17,8 @@ namespace torteNia.Actualisation
         private string _cacheDir;
         private string _logFile;
         private SQLiteConnection conn;
+        // the update files are deleted only once their data are committed: after a rollback they can be applied again
+        private List<String> processedFiles = new List<String>();
         public bool UpdateEndedProperly;
 
         public ProcessUpdate()
@@ -79,13 +82,13 @@ namespace torteNia.Actualisation
 
                                 if (inputstr != null)
                                     inputstr.Close();
-                                File.Delete(path);
+                                processedFiles.Add(path);
                             }
                             else if (payloadType == 1)
                             {
                                 if (inputstr != null)
                                     inputstr.Close();
-                                File.Delete(path);
+                                processedFiles.Add(path);
                             }
                             else if (payloadType == 2)
                             {
@@ -112,6 +115,8 @@ namespace torteNia.Actualisation
                             insertUpdateDate(timestamp);
                         }
                         transaction.Commit();
+                        foreach (String path in processedFiles)
+                            File.Delete(path);
                         UpdateEndedProperly = true;
                     }
                     catch (Exception)
@@ -157,9 +162,9 @@ namespace torteNia.Actualisation
 
             TableStruct tableStruct = tables.GetTableStructForPayloadType(payloadType);
 
+            TableStructDeleter deleter = new TableStructDeleter();
             try
             {
-                TableStructDeleter deleter = new TableStructDeleter();
                 publishProgress("Przetwarzanie danych: " + tableStruct.HumanName, "0");
                 int proc = 0;
 
@@ -181,7 +186,6 @@ namespace torteNia.Actualisation
                         publishProgress("Przetwarzanie danych: " + tableStruct.HumanName, "" + proc);
                     }
                 }
-                deleter.Close();
                 publishProgress("Przetwarzanie danych: " + tableStruct.HumanName, "" + proc);
 
 
@@ -192,10 +196,11 @@ namespace torteNia.Actualisation
             }
             finally
             {
+                deleter.Close();
                 if (inputstr != null)
                     inputstr.Close();
             }
-            File.Delete(updateFilePath);
+            processedFiles.Add(updateFilePath);
         }
 
 
@@ -231,7 +236,7 @@ namespace torteNia.Actualisation
                     if (inputstr != null)
                         inputstr.Close();
                 }
-                File.Delete(updateFilePath);
+                processedFiles.Add(updateFilePath);
             }
             else
             {

@@ -86,7 +86,7 @@ namespace torteNia.Tests
         [InlineData(0, null)]                     // a timestamp
         [InlineData(2, "8|brak")]                 // a deletion
         [InlineData(26, "24|Ibuprom||brak|1")]    // a table's row
-        public void AFileThatDoesNotParse_RollsEverythingBack_AndIsKept(int payloadType, string row)
+        public void AFileThatDoesNotParse_RollsEverythingBack_AndAllTheFilesAreKept(int payloadType, string row)
         {
             TestDatabase.Create(TestDatabase.Sample);
             Write(1, 26, "23|Płyn Lugola||0|1");
@@ -99,7 +99,7 @@ namespace torteNia.Tests
 
             Assert.Equal(0L, Sql("SELECT count(*) FROM tradenames WHERE _id = 23"));
             Assert.Equal(0L, Sql("SELECT lasttimestamp FROM version"));
-            Assert.Single(Directory.GetFiles(UpdateDir, "update*.dat"));
+            Assert.Equal(2, Directory.GetFiles(UpdateDir, "update*.dat").Length); // the rolled back file 1 too
         }
     }
 }
