@@ -32,6 +32,7 @@ namespace torteNia.DAL.Managers
 			_substsCache = Path.Combine(_cacheDir, "SUBSTS.dat");
 			_substContainedCache = Path.Combine(_cacheDir, "SUBSTCONTAIN.dat");
 			_substDependsCache = Path.Combine(_cacheDir, "SUBSTDPEND.dat");
+			if(!Directory.Exists(_cacheDir)) Directory.CreateDirectory(_cacheDir);
 		}
 
 		private int CACHE_FORMAT = 2;
@@ -58,30 +59,33 @@ namespace torteNia.DAL.Managers
 		private void CacheSubstDependsList()
 		{
 			try {
-				FileStream fs = new FileStream(_substContainedCache,FileMode.Create);
-				
-				StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"));
-				sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
-				sw.WriteLine(CACHE_FORMAT.ToString());
-				foreach (int substId in substContained.Keys) {
-					foreach (MedsListItem item in substContained[substId]) {
-						sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
+				using(FileStream fs = new FileStream(_substContainedCache + ".tmp",FileMode.Create))
+				using(StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"))) {
+					sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
+					sw.WriteLine(CACHE_FORMAT.ToString());
+					foreach (int substId in substContained.Keys) {
+						foreach (MedsListItem item in substContained[substId]) {
+							sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
+						}
 					}
+					sw.Flush();
+					sw.Close();
+					fs.Close();
 				}
-				sw.Flush();
-				sw.Close();
-				fs.Close();
 				
-				fs = new FileStream(_substDependsCache,FileMode.Create);
-				
-				sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"));
-				foreach (int substId in substDepends.Keys) {
-					foreach (MedsListItem item in substDepends[substId]) {
-						sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
+				using(FileStream fs = new FileStream(_substDependsCache,FileMode.Create))
+				using(StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"))) {
+					foreach (int substId in substDepends.Keys) {
+						foreach (MedsListItem item in substDepends[substId]) {
+							sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
+						}
 					}
+					sw.Flush();
+					sw.Close();
 				}
-				sw.Flush();
-				sw.Close();
+				// the file with the header goes in place last, when both are whole
+				File.Delete(_substContainedCache);
+				File.Move(_substContainedCache + ".tmp", _substContainedCache);
 			}
 			catch(Exception ex) {
 				Logger.LogError(ex,"Exception in CachedFirebirdMedsManager.CacheSubstDependsList()");
@@ -259,17 +263,19 @@ namespace torteNia.DAL.Managers
 		private void CacheUniList()
 		{
 			try {
-                FileStream fs = new FileStream(_tradenamesCache,FileMode.Create);
-				
-				StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"));
-				sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
-				sw.WriteLine(CACHE_FORMAT.ToString());
-				foreach (MedsListItem item in uniList) {
-					sw.WriteLine("{0}#{1}#{2}#{3}",item.Id,item.SubstId,(int)item.Type,item.Text);
+				using(FileStream fs = new FileStream(_tradenamesCache + ".tmp",FileMode.Create))
+				using(StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"))) {
+					sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
+					sw.WriteLine(CACHE_FORMAT.ToString());
+					foreach (MedsListItem item in uniList) {
+						sw.WriteLine("{0}#{1}#{2}#{3}",item.Id,item.SubstId,(int)item.Type,item.Text);
+					}
+					sw.Flush();
+					sw.Close();
+					fs.Close();
 				}
-				sw.Flush();
-				sw.Close();
-				fs.Close();
+				File.Delete(_tradenamesCache);
+				File.Move(_tradenamesCache + ".tmp", _tradenamesCache);
 			}
 			catch(Exception ex) {
 				Logger.LogError(ex,"Exception in CachedFirebirdMedsManager.CacheSubstsList()");
@@ -279,20 +285,22 @@ namespace torteNia.DAL.Managers
 		private void CacheSubstsList()
 		{
 			try {
-				FileStream fs = new FileStream(_substsCache,FileMode.Create);
-				
-				StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"));
-				sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
-				sw.WriteLine(CACHE_FORMAT.ToString());
-				foreach (MedsListItem item in substs) {
-					sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text, "1"  );
+				using(FileStream fs = new FileStream(_substsCache + ".tmp",FileMode.Create))
+				using(StreamWriter sw = new StreamWriter(fs,Encoding.GetEncoding("windows-1250"))) {
+					sw.WriteLine(_lastUpdate.ToString("yyyy-MM-dd HH:mm:ss"));
+					sw.WriteLine(CACHE_FORMAT.ToString());
+					foreach (MedsListItem item in substs) {
+						sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text, "1"  );
+					}
+					foreach (MedsListItem item in mSubsts) {
+						sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text, "0");
+					}
+					sw.Flush();
+					sw.Close();
+					fs.Close();
 				}
-				foreach (MedsListItem item in mSubsts) {
-					sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text, "0");
-				}
-				sw.Flush();
-				sw.Close();
-				fs.Close();
+				File.Delete(_substsCache);
+				File.Move(_substsCache + ".tmp", _substsCache);
 			}
 			catch(Exception ex) {
 				Logger.LogError(ex,"Exception in CachedFirebirdMedsManager.CacheSubstsList()");
