@@ -124,7 +124,7 @@ namespace torteNia.DAL.Managers
             using (var command = conn.CreateCommand())
             {
                 command.Transaction = tran;
-                command.CommandText = "update version set version_no = " + REQUIRED_VERSION;
+                command.CommandText = "update version set version_no = " + version;
                 command.ExecuteNonQuery();
             }
 
@@ -923,7 +923,7 @@ namespace torteNia.DAL.Managers
                                 name = name.TrimEnd();
 
                                 pakstr = Convert.ToString(reader["PACK"]);
-                                pakstr.TrimEnd();
+                                pakstr = pakstr.TrimEnd();
 
                                 substId = Convert.ToInt32(reader["SUBST_IDX"]);
                                 substName = Convert.ToString(reader["NAME_PL"]);
@@ -935,10 +935,10 @@ namespace torteNia.DAL.Managers
 
 
 
-                                form.TrimEnd();
+                                form = form.TrimEnd();
 
                                 string dose = Convert.ToString(reader["DOSE"]);
-                                dose.TrimEnd();
+                                dose = dose.TrimEnd();
 
                                 if (!string.IsNullOrWhiteSpace(dose) && substName.Contains("+"))
                                 {
@@ -964,8 +964,7 @@ namespace torteNia.DAL.Managers
 
 
 
-                                if (reader["LZ"] != DBNull.Value)
-                                    LZ_val = Convert.ToInt32(reader["LZ"]);
+                                LZ_val = reader["LZ"] != DBNull.Value ? Convert.ToInt32(reader["LZ"]) : -1;
 
                                 rpstr = "";
 
@@ -1616,27 +1615,27 @@ namespace torteNia.DAL.Managers
                     {
 
                         tradeName = Convert.ToString(reader["NAME"]);
-                        tradeName.TrimEnd();
+                        tradeName = tradeName.TrimEnd();
                         tradeName = tradeName + " " + Convert.ToString(reader["NAME_SUFIX"]);
-                        tradeName.TrimEnd();
+                        tradeName = tradeName.TrimEnd();
                         formStr = Convert.ToString(reader["FORM_NAME"]);
-                        formStr.TrimEnd();
+                        formStr = formStr.TrimEnd();
                         nameIn = Convert.ToString(reader["NAME_IN"]);
-                        nameIn.TrimEnd();
+                        nameIn = nameIn.TrimEnd();
                         nameLa = Convert.ToString(reader["NAME_LA"]);
-                        nameLa.TrimEnd();
+                        nameLa = nameLa.TrimEnd();
                         resdose = Convert.ToString(reader["DOSE"]);
-                        resdose.TrimEnd();
+                        resdose = resdose.TrimEnd();
                         cName = (reader["CONTENT"] != DBNull.Value) ? Convert.ToString(reader["CONTENT"]) : "";
                         pakstr = Convert.ToString(reader["PACK"]);
-                        pakstr.TrimEnd();
+                        pakstr = pakstr.TrimEnd();
                         firmsName = (reader["FIRM_NAME"] != DBNull.Value) ? Convert.ToString(reader["FIRM_NAME"]) : "";
                         retailPrice = "";
 
                         if (reader["RETAILPRICE"] != DBNull.Value)
                         {
                             retailPrice = Math.Round(Convert.ToDouble(reader["RETAILPRICE"]), 2).ToString("0.##");
-                            retailPrice.Replace(".", ",");
+                            retailPrice = retailPrice.Replace(".", ",");
                         }
 
 

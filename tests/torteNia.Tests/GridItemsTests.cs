@@ -92,10 +92,27 @@ namespace torteNia.Tests
         {
             TestDatabase.Create(TestDatabase.Sample + @"
                 UPDATE items SET lz = 1, rp_st = NULL WHERE _id = 31;
+                UPDATE items SET lz = NULL WHERE _id = 32;
                 UPDATE substs SET psycho = 1 WHERE _id = 12;");
             TestDatabase.Load();
 
-            Assert.Equal(new[] { "OTC", "LZ", "Rp", "OTC, ℗" }, Grid(MedsListType.UNI, "paracetamol").Select(item => item.Rp));
+            List<MedGridItem> items = Grid(MedsListType.UNI, "paracetamol");
+
+            Assert.Equal(new[] { "OTC", "LZ", "Rp", "OTC, ℗" }, items.Select(item => item.Rp));
+            Assert.Equal(new[] { 0, 1, -1, 0 }, items.Select(item => item.LZ)); // no LZ is not the previous item's
+        }
+
+        [Fact]
+        public void FormDoseAndPack_LoseTheirTrailingPadding()
+        {
+            TestDatabase.Create(TestDatabase.Sample + @"
+                UPDATE forms SET name = 'syrop   ' WHERE _id = 2;
+                UPDATE items SET dose = '120 mg/5 ml ', pack = '100 ml  ' WHERE _id = 32;");
+            TestDatabase.Load();
+
+            MedGridItem panadol = Grid(MedsListType.NH, "Panadol").Single(item => item.Id == 32);
+
+            Assert.Equal("syrop|120 mg/5 ml|100 ml", panadol.Form + "|" + panadol.Dose + "|" + panadol.Pack);
         }
 
         [Fact]
