@@ -85,7 +85,7 @@ namespace torteNia.Utils
             string number = m.Groups[1].Value;
 
             int charCode = 32;
-            if (!int.TryParse(number, out charCode))
+            if (!int.TryParse(number, out charCode) || charCode > 0x10FFFF || (charCode >= 0xD800 && charCode <= 0xDFFF))
             {
                 charCode = 32;
             }

@@ -32,7 +32,7 @@ namespace torteNia.Utils
                 return text;
             }
 
-            Regex styleReg = new Regex("<style.*</style>");
+            Regex styleReg = new Regex("<style.*?</style>", RegexOptions.Singleline);
             string withoutStyles = styleReg.Replace(text, "");
 
             Regex reg = new Regex("</?.*?>");

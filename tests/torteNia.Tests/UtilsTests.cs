@@ -65,6 +65,7 @@ namespace torteNia.Tests
             Assert.Equal("β-karoten 5 μg, α-tokoferol 10 mg",
                 StringUtils.ReplaceSymbols("<FONT FACE=\"Symbol\">b</FONT>-karoten 5 <FONT FACE=\"Symbol\">m</FONT>g, "
                     + "<FONT FACE=\"Symbol\">a</FONT>-tokoferol <B>10 mg</B>"));
+            Assert.Equal("Witamina A i E", StringUtils.ReplaceSymbols("<style>\nb { color: red; }\n</style>Witamina A<style>i { }</style> i E"));
         }
 
         [Fact]
@@ -72,6 +73,7 @@ namespace torteNia.Tests
         {
             Assert.Equal("α-β γ 5–10 mg <50 kg> \"x\" & y ≥ 2 €",
                 EntitiesToText.ReplaceEntities("&alpha;-&beta;&nbsp;&gamma; 5&ndash;10 mg &lt;50 kg&gt; &quot;x&quot; &amp; y &#8805; 2 &euro;"));
+            Assert.Equal("a b c", EntitiesToText.ReplaceEntities("a&#55296;b&#1114112;c"));
         }
     }
 }
