@@ -87,8 +87,7 @@ namespace torteNia.Actualisation
 
         private bool processUpdateResponse(Stream inStr)
         {
-            var resp = new byte[8];
-            inStr.Read(resp, 0, resp.Length);
+            var resp = new BinaryReader(inStr).ReadBytes(8);
 
             int errCode = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
             int command = AuthorisationTools.ByteArrayToIntBinary(resp, 0);

@@ -141,8 +141,7 @@ namespace torteNia.Actualisation
 
         private bool processResponse(Stream inStr, int reqId)
         {
-            var resp = new byte[8];
-            inStr.Read(resp, 0, resp.Length);
+            var resp = new BinaryReader(inStr).ReadBytes(8);
 
             int payloadType = ((0x00ff & resp[1]) << 8) | (0x00ff & resp[0]);
             int command = AuthorisationTools.ByteArrayToIntBinary(resp, 0);
@@ -244,18 +243,19 @@ namespace torteNia.Actualisation
                         publishProgress("Rozpakowywanie danych: " + payloadName, "");
                         using (var ms = new MemoryStream(dataWithoutCRC))
                         {
-                            var gZipInputStream = new GZipInputStream(ms);
-                            FileStream fs =
-                                File.OpenWrite(Path.Combine(_cacheDir, String.Format("update{0:000000}.dat", reqId)));
-
-                            fs.Write(AuthorisationTools.intBinaryToByteArray(payloadType), 0, 4);
-                            while ((n = gZipInputStream.Read(buff, 0, buff.Length)) > 0)
+                            using (var gZipInputStream = new GZipInputStream(ms))
+                            using (FileStream fs =
+                                File.OpenWrite(Path.Combine(_cacheDir, String.Format("update{0:000000}.dat", reqId))))
                             {
-                                fs.Write(buff, 0, n);
+                                fs.Write(AuthorisationTools.intBinaryToByteArray(payloadType), 0, 4);
+                                while ((n = gZipInputStream.Read(buff, 0, buff.Length)) > 0)
+                                {
+                                    fs.Write(buff, 0, n);
+                                }
+                                gZipInputStream.Close();
+                                fs.Flush();
+                                fs.Close();
                             }
-                            gZipInputStream.Close();
-                            fs.Flush();
-                            fs.Close();
                         }
                     }
                 }

@@ -90,9 +90,7 @@ namespace torteNia.Actualisation
 
         private bool processResponse(Stream inStr)
         {
-            byte[] headerb = new byte[8];
-
-            inStr.Read(headerb, 0, headerb.Length);
+            byte[] headerb = new BinaryReader(inStr).ReadBytes(8);
             int errCode = (255 & headerb[1]) << 8 | (255 & headerb[0]);
 
             int command = AuthorisationTools.ByteArrayToIntBinary(headerb, 0);

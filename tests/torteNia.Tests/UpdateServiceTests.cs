@@ -2,11 +2,13 @@ using System;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using torteNia.Actualisation;
 using torteNia.Properties;
+using torteNia.UI.Controls;
 using torteNia.UI.Forms;
 using torteNia.Utils;
 using Xunit;
@@ -64,6 +66,41 @@ namespace torteNia.Tests
             Assert.Equal(44, manager.newestDecree);
         }
 
+        /// <summary>An answer that comes a byte a read, as a slow connection may give it.</summary>
+        private class ByteByByteStream : MemoryStream
+        {
+            public ByteByByteStream(byte[] answer) : base(answer) { }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 1));
+            }
+        }
+
+        private object ReadAnswer(object reader, string method, byte[] request, params object[] more)
+        {
+            Stream answer = new ByteByByteStream(new WebClient().UploadData(url, request));
+            return reader.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(reader, new object[] { answer }.Concat(more).ToArray());
+        }
+
+        [Fact]
+        public void AnswersThatComeAByteARead_AreReadWhole()
+        {
+            TestDatabase.Create(TestDatabase.Sample);
+            CheckForUpdatesManager check = new CheckForUpdatesManager();
+            StatsSender stats = new StatsSender(new byte[] { 1 }, StatsType.STATS);
+            byte[] statsRequest = (byte[])typeof(StatsSender).GetMethod("prepareStatsRequest", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(stats, null);
+            DownloadUpdate download = new DownloadUpdate();
+            typeof(DownloadUpdate).GetField("tablesManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(download, new TableStructManager());
+
+            Assert.True((bool)ReadAnswer(check, "processUpdateResponse", check.prepareCheckUpdatesRequest()));
+            Assert.Equal(22005, check.newestVersion);
+            Assert.True((bool)ReadAnswer(stats, "processResponse", statsRequest));
+            Assert.False((bool)ReadAnswer(download, "processResponse", download.prepareStartUpdatenoGZIPRequest(), 2));
+            Assert.Equal(AuthorisationTools.GetErrorForCode(AuthorisationTools.ERR_UNKNOWINVALID_LIC), download.ErrorCode);
+        }
+
         [Fact]
         public void Authorize_IsRefusedWithTheLicenceError()
         {
@@ -94,6 +131,27 @@ namespace torteNia.Tests
             string sent = File.ReadAllText(Directory.GetFiles(statsDir)[0]);
             Assert.Contains("tkn=\"SPONSORA", sent);
             Assert.Contains("<startApp ", sent);
+        }
+
+        [Fact]
+        public void UpdateAskedForWhileTheSilentUpdateRan_StartsWhenItEndsWithNothing()
+        {
+            TestDatabase.Create(TestDatabase.Sample);
+            using (MainForm form = TestForms.OpenMainForm("UNI", url))
+            {
+                TestForms.Pump(() => !TestForms.Field<BackgroundWorker>(form, "silentUpdateWorker").IsBusy);
+                FieldInfo inProgress = typeof(MainForm).GetField("isSilentUpdateInProgress", BindingFlags.Instance | BindingFlags.NonPublic);
+                bool loginShown = false;
+                TestForms.OnDialog<AuthorisationForm>(dialog => { loginShown = true; dialog.Close(); });
+
+                inProgress.SetValue(form, true);
+                TestForms.Field<MenuButton>(form, "menuButton7").PerformClick();
+                inProgress.SetValue(form, false);
+                typeof(MainForm).GetMethod("silentUpdateWorker_RunWorkerCompleted", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, new RunWorkerCompletedEventArgs(null, null, false) });
+
+                Assert.True(loginShown); // not authorised: the update on demand begins with the login form
+            }
         }
 
         [Fact]

@@ -440,6 +440,12 @@ namespace torteNia.UI.Forms
                 actionLabel.Text = "Dostępna jest nowa lista leków refundowanych";
                 informationPanel.Visible = true;
             }
+            // aktualizacja, o którą poproszono w trakcie cichej, gdy ta nic nie pobrała
+            if (startAfterSilentUpdate)
+            {
+                startAfterSilentUpdate = false;
+                startUpdate();
+            }
         }
 
         private void actionButton_Click(object sender, EventArgs e)
