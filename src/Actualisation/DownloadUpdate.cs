@@ -252,9 +252,6 @@ namespace torteNia.Actualisation
                                 {
                                     fs.Write(buff, 0, n);
                                 }
-                                gZipInputStream.Close();
-                                fs.Flush();
-                                fs.Close();
                             }
                         }
                     }

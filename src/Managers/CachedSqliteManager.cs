@@ -68,9 +68,6 @@ namespace torteNia.DAL.Managers
 							sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
 						}
 					}
-					sw.Flush();
-					sw.Close();
-					fs.Close();
 				}
 				
 				using(FileStream fs = new FileStream(_substDependsCache,FileMode.Create))
@@ -80,8 +77,6 @@ namespace torteNia.DAL.Managers
 							sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text,substId);
 						}
 					}
-					sw.Flush();
-					sw.Close();
 				}
 				// the file with the header goes in place last, when both are whole
 				File.Delete(_substContainedCache);
@@ -270,9 +265,6 @@ namespace torteNia.DAL.Managers
 					foreach (MedsListItem item in uniList) {
 						sw.WriteLine("{0}#{1}#{2}#{3}",item.Id,item.SubstId,(int)item.Type,item.Text);
 					}
-					sw.Flush();
-					sw.Close();
-					fs.Close();
 				}
 				File.Delete(_tradenamesCache);
 				File.Move(_tradenamesCache + ".tmp", _tradenamesCache);
@@ -295,9 +287,6 @@ namespace torteNia.DAL.Managers
 					foreach (MedsListItem item in mSubsts) {
 						sw.WriteLine("{0}#{1}#{2}#{3}#{4}",item.Id,item.SubstId,(int)item.Type,item.Text, "0");
 					}
-					sw.Flush();
-					sw.Close();
-					fs.Close();
 				}
 				File.Delete(_substsCache);
 				File.Move(_substsCache + ".tmp", _substsCache);
